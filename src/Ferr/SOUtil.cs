@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Ferr{
+	/// <summary>
+	/// Declares no members, so it adds no behaviour here.
+	/// </summary>
+	public class SOUtil{
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+
+
+namespace MagicIconCreator{
+    /// <summary>
+    /// Has no members, so adding it to an object has no effect.
+    /// </summary>
+    public class CaptureIcons : MonoBehaviour{
+
+        
+    }
+
+    
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace MagicIconCreator{
+	public class CreateItems : MonoBehaviour {
+	
+	}
+}

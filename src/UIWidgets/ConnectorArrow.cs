@@ -1,0 +1,13 @@
+namespace UIWidgets
+{
+	/// <summary>
+	/// Connector arrow.
+	/// </summary>
+	public enum ConnectorArrow
+	{
+		/// <summary>
+		/// None.
+		/// </summary>
+		None,
+	}
+}

@@ -1,0 +1,13 @@
+namespace UIWidgets
+{
+	/// <summary>
+	/// Connector type.
+	/// </summary>
+	public enum ConnectorType
+	{
+		/// <summary>
+		/// Straight.
+		/// </summary>
+		Straight,
+	}
+}

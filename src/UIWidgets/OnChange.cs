@@ -1,0 +1,7 @@
+namespace UIWidgets
+{
+	/// <summary>
+	/// OnChange.
+	/// </summary>
+	public delegate void OnChange();
+}

@@ -1,0 +1,7 @@
+namespace UIWidgetsSamples.Shops
+{
+	/// <summary>
+	/// Items change.
+	/// </summary>
+	public delegate void OnItemsChange();
+}

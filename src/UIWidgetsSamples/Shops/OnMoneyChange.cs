@@ -1,0 +1,7 @@
+namespace UIWidgetsSamples.Shops
+{
+	/// <summary>
+	/// Money change.
+	/// </summary>
+	public delegate void OnMoneyChange();
+}
