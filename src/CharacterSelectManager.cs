@@ -327,7 +327,7 @@ public class CharacterSelectManager : MonoBehaviour
 	
 	public void DoneButtonPressed()
 	{
-		if (this.game.rules.data.playType == PlayType.LOCAL_MULTIPLAYER)
+		if (this.game.rules.data.playType == PlayType.PASS_THE_PHONE_MULTIPLAYER)
 		{
 			if (this.curPlayer < this.game.rules.data.numberOfPlayers)
 			{

@@ -5,19 +5,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 
-public enum DamageSource
-{
-	FIRE,
-	POISON,
-	EXPLOSION,
-	COLD,
-	FALL,
-	MINE,
-	NUKE,
-	LAVA,
-	BEES
-}
-
 public partial class Controller : NetworkBehaviour
 {
 	public CharacterStates curState;
@@ -42,7 +29,7 @@ public partial class Controller : NetworkBehaviour
 	[SyncVar]
 	public bool FireBow;
 	[SyncVar]
-	Vector3 AttackVector;
+	public Vector3 AttackVector;
 	[SyncVar]
 	public bool facingLeft = true;
 	[SyncVar]
@@ -472,7 +459,7 @@ public partial class Controller : NetworkBehaviour
 		airbornCollisionDetection = GetComponent<AirbornCollisionDetection>();
 
 
-		if (isLocalPlayer == true && World.globals.db.rules.data.playType != DranoDex.PlayType.Single)
+		if (isLocalPlayer == true && World.globals.db.rules.data.playType != DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 		{
 			World.globals.FocusCamera(this.transform);
 		}
@@ -784,7 +771,7 @@ public partial class Controller : NetworkBehaviour
 
 		if (World.globals)
 		{
-			if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single)
+			if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 			{
 				if (timeCountdown == true && IsMyTurn == true)
 				{
@@ -1170,7 +1157,7 @@ public partial class Controller : NetworkBehaviour
 	public void CheckWinCondition()
 	{
 		//only call this when we've started playing
-		if (World.globals.hud.GameStarted == true && (isServer == true || World.globals.db.rules.data.playType == DranoDex.PlayType.Single))//we only need to do check conditions on the server!
+		if (World.globals.hud.GameStarted == true && (isServer == true || World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER))//we only need to do check conditions on the server!
 		{
 			switch (World.globals.db.rules.data.gameType)
 			{
@@ -1207,7 +1194,7 @@ public partial class Controller : NetworkBehaviour
 	/// </summary>
 	public void TriggerGameOver(string winner, string time, string kills, string jems)
 	{
-		if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single)//if time for a single player client to end it
+		if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)//if time for a single player client to end it
 		{
 			GameOver(winner, time, kills, jems);
 		}
@@ -1641,7 +1628,7 @@ public partial class Controller : NetworkBehaviour
 		}
 
 		//in multiplayer all our clients need to know about the newly spawned player!
-		if (World.globals.db.rules.data.playType != DranoDex.PlayType.Single)
+		if (World.globals.db.rules.data.playType != DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 		{
 			p.OnMultiplayerCharacterSpawn();
 		}
@@ -1677,7 +1664,7 @@ public partial class Controller : NetworkBehaviour
 	{
 		for (int i = 0; i < World.globals.allPlayers.Length; i++)
 		{
-			if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single)
+			if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 			{
 				// Single player uses random spawn points; networked play reuses spawnPos, which
 				// must already be set.
@@ -1701,7 +1688,7 @@ public partial class Controller : NetworkBehaviour
 	public void StartPlayerSpawnSequece()
 	{
 		gameObject.SetActive(true);
-		if ((World.globals.db.rules.data.playType == DranoDex.PlayType.Single) || isServer == true)
+		if ((World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER) || isServer == true)
 		{
 			StartCoroutine(PlayerSpawnSequence());
 		}
@@ -1709,10 +1696,10 @@ public partial class Controller : NetworkBehaviour
 
 	void EndCurrentPlayer()
 	{
-		if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single || isServer == true)
+		if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER || isServer == true)
 		{
 			World.globals.StopFollowingViewTarget();//stop focusing previous players
-			if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single)
+			if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 			{
 				World.globals.currentPlayer.TurnEnd();
 			}
@@ -1763,10 +1750,10 @@ public partial class Controller : NetworkBehaviour
 		World.globals.hud.ShowUI();
 
 		//show ui regardless, handle the player state changes on server
-		if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single || isServer == true)
+		if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER || isServer == true)
 		{
 			World.globals.currentPlayer = World.globals.allPlayers[World.globals.curPlayerIndex];
-			if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single)
+			if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 			{
 				World.globals.hud.SetCurrentItem(World.globals.currentPlayer.GetCurrentItem());
 				World.globals.hud.SetCurrentItem(World.globals.currentPlayer.GetCurrentArrow());
@@ -1828,7 +1815,7 @@ public partial class Controller : NetworkBehaviour
 					// Networked respawns happen where the dead player's body lies; single player
 					// picks a random spawn point.
 					spawnPos = World.globals.allPlayers[i].transform;
-					if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single)
+					if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 					{
 						int v = UnityEngine.Random.Range(0, World.globals.level.SpawnPoints.Length);
 						spawnPos = World.globals.level.SpawnPoints[v];
@@ -1890,7 +1877,7 @@ public partial class Controller : NetworkBehaviour
 
 	void StartDropSequece()
 	{
-		if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single || isServer == true)
+		if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER || isServer == true)
 		{
 			World.globals.hud.HideUI();
 			if (Dropping == false)
@@ -1902,7 +1889,7 @@ public partial class Controller : NetworkBehaviour
 
 	public void TimeUp()
 	{
-		if (World.globals.db.rules.data.playType == DranoDex.PlayType.Single || isServer == true)
+		if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER || isServer == true)
 		{
 			bool incrementRound = false;
 

@@ -630,7 +630,7 @@ public partial class HUDController : MonoBehaviour
     public void PlayerReadyDone()
     {
         //We don't need any more local players if this is a single player game
-        if(World.globals.db.rules.data.playType == PlayType.SinglePlayer)
+        if(World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
         {
             // Single player starts the turn locally with no network call.
             GameStarted = true;

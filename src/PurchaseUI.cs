@@ -111,7 +111,7 @@ public class PurchaseUI : MonoBehaviour {
 				{
 					if (outfit.characterLocation == OutfitLocation.GLASSES ||
 						outfit.characterLocation == OutfitLocation.EYE ||
-					    outfit.characterLocation == OutfitLocation.FACE ||
+					    outfit.characterLocation == OutfitLocation.EYEBROW ||
 					    outfit.characterLocation == OutfitLocation.MOUTH)
 						{
 						locked = true;

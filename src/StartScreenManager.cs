@@ -271,7 +271,7 @@ public class StartScreenManager : MonoBehaviour
                 {
                         TeamSpecificField.SetActive(true);
                 }
-                if (db.rules.data.gameType == GameType.FREE_FOR_ALL)
+                if (db.rules.data.gameType == GameType.DEATHMATCH)
                 {
                         foreach (GameObject TeamSpecificField in TeamSpecificFields)
                         {

@@ -590,7 +590,7 @@ public partial class World : MonoBehaviour
 
         pathFinder = CreatePathfinder(level);
 
-        if (db.rules.data.playType == DranoDex.playType.allagainstall)
+        if (db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
         {
             // At least one player is always spawned.
             if (db.rules.data.numberOfPlayers < 1)
@@ -676,7 +676,7 @@ public partial class World : MonoBehaviour
             }
         }
 
-        if (db.rules.data.playType == playType.allagainstall && allPlayers.Length > 0)
+        if (db.rules.data.playType == PlayType.PASS_THE_PHONE_MULTIPLAYER && allPlayers.Length > 0)
         {
             // Only the first registered character starts the spawn sequence.
             allPlayers[0].StartPlayerSpawnSequece();

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class RotateToVelocity : MonoBehaviour {
+	// The position on the previous frame, for the direction of movement.
+	private Vector3 lastpos;
+}

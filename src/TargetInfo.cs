@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Something a bot has in view: an opponent to shoot at or a supply drop to collect.
+/// </summary>
+public class TargetInfo
+{
+    /// <summary>The opponent or drop itself.</summary>
+    public GameObject gameObject;
+    /// <summary>How much the bot wants it; drop choices are sorted on this.</summary>
+    public float score;
+    /// <summary>True once the bot no longer knows where the target is.</summary>
+    public bool lostTarget;
+    /// <summary>Where the target was last seen.</summary>
+    public Vector3 lastPosition;
+}
