@@ -1,6 +1,6 @@
 // Part of the stand-in for Unity's engine: the player loop that Unity runs (Awake, OnEnable, Start,
-// FixedUpdate and physics, Update, coroutines, Invoke, LateUpdate, destruction), scene objects,
-// prefabs and scene loading. The host program (example/ or a test) drives it with Host.Frame.
+// FixedUpdate and physics, Update, coroutines, Invoke, LateUpdate, camera renders, destruction),
+// scene objects, prefabs and scene loading. The host program (example/ or a test) drives it with Host.Frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -173,7 +173,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Runs one frame of dt seconds: fixed steps with physics, Start, Update, coroutines, Invoke,
-		/// LateUpdate, then due destruction and any scene load.</summary>
+		/// LateUpdate, each camera's render, then due destruction and any scene load.</summary>
 		public static void Frame(float dt)
 		{
 			Time.BeginFrame(dt);
@@ -192,6 +192,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in AllScripts()) StepTimers(mb);
 			RunStarts();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Message(mb, "LateUpdate");
+			foreach (Camera cam in Camera.allCameras) cam.Render();
 			EndFrame();
 			Input.EndFrame();
 		}

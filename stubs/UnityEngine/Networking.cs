@@ -2,7 +2,7 @@
 // its SyncVar dirty bits, the SyncVar/ClientRpc/Command attributes, NetworkWriter/NetworkReader (which
 // really encode into a byte buffer, with UNET's packed-integer scheme), NetworkServer.Spawn and
 // NetworkManager. A match runs in one process: the hosting side is server and local client at once, so
-// a spawned object is isServer, isClient and isLocalPlayer, and a ClientRpc or Command runs at once.
+// every object is isServer, isClient and isLocalPlayer, and a ClientRpc or Command runs at once.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -26,17 +26,15 @@ namespace UnityEngine.Networking
 	[AttributeUsage(AttributeTargets.Method)] public class ClientAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public class ClientCallbackAttribute : Attribute { }
 
-	/// <summary>A script on a networked object. Not spawned, it is neither server nor client (a local game).</summary>
+	/// <summary>A script on a networked object. Every match runs in this one process, which is the hosting
+	/// side: server and local client at once, so every object is the server's and a local player's.</summary>
 	public class NetworkBehaviour : MonoBehaviour
 	{
 		uint m_SyncVarDirtyBits;
-		bool m_IsServer, m_IsClient, m_IsLocalPlayer, m_HasAuthority;
+		bool m_IsServer = true, m_IsClient = true, m_IsLocalPlayer = true, m_HasAuthority = true;
 
-		/// <summary>True once the object is spawned on the hosting side.</summary>
 		public bool isServer => m_IsServer;
-		/// <summary>True once the object is spawned: the host is also a client.</summary>
 		public bool isClient => m_IsClient;
-		/// <summary>True once spawned: every player of a one-process match is local to the host.</summary>
 		public bool isLocalPlayer => m_IsLocalPlayer;
 		public bool hasAuthority => m_HasAuthority;
 
@@ -70,12 +68,7 @@ namespace UnityEngine.Networking
 			m_IsServer = m_IsClient = m_IsLocalPlayer = m_HasAuthority = true;
 		}
 
-		// A copy of a spawned object is a fresh, unspawned object (as in Unity).
-		internal override void OnCloned(Component source)
-		{
-			m_IsServer = m_IsClient = m_IsLocalPlayer = m_HasAuthority = false;
-			m_SyncVarDirtyBits = 0;
-		}
+		internal override void OnCloned(Component source) => m_SyncVarDirtyBits = 0;
 	}
 
 	/// <summary>The server side. Spawn makes an object live on the host, which is server and local client.</summary>

@@ -436,7 +436,15 @@ namespace UnityEngine
 			Rect p = pixelRect;
 			return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
 		}
-		public void Render() { }
+		/// <summary>Draws nothing; as in Unity, the scripts on each visible renderer this camera sees (by layer)
+		/// get OnWillRenderObject first.</summary>
+		public void Render()
+		{
+			foreach (Renderer r in Host.AllComponents<Renderer>().ToList())
+				if (r.isVisible && (cullingMask & 1 << r.gameObject.layer) != 0)
+					foreach (MonoBehaviour mb in r.GetComponents<MonoBehaviour>())
+						if (mb.isActiveAndEnabled) Host.Message(mb, "OnWillRenderObject");
+		}
 	}
 
 	// ---------------------------------------------------------------- animator

@@ -13,44 +13,31 @@ namespace UnityEngine.UI
 {
 	public class UIPagination : UIBehaviour
 	{
-		[SerializeField] Transform m_PagesContainer;
-		[SerializeField] Button m_ButtonPrev;
-		[SerializeField] Button m_ButtonNext;
-		[SerializeField] Text m_PageText;
+		/// <summary>Whose children are the pages.</summary>
+		public Transform pagesContainer;
+		public Button buttonPrev;
+		public Button buttonNext;
+		public Text pageText;
 		[SerializeField] int m_ActivePage;
 
 		int m_CountedChildren = -1;
-		bool m_Listening;
-
-		/// <summary>Whose children are the pages.</summary>
-		public Transform pagesContainer { get => m_PagesContainer; set { m_PagesContainer = value; ForceUpdate(); } }
-		public Button buttonPrev { get => m_ButtonPrev; set { m_ButtonPrev = value; m_Listening = false; Listen(); } }
-		public Button buttonNext { get => m_ButtonNext; set { m_ButtonNext = value; m_Listening = false; Listen(); } }
-		public Text pageText { get => m_PageText; set => m_PageText = value; }
 
 		/// <summary>The number of pages (children of the container).</summary>
-		public int pageCount => m_PagesContainer != null ? m_PagesContainer.childCount : 0;
+		public int pageCount => pagesContainer != null ? pagesContainer.childCount : 0;
 
 		/// <summary>The index of the page shown.</summary>
 		public int activePage { get => m_ActivePage; set => SelectPage(value); }
 
 		protected override void Start()
 		{
-			Listen();
+			if (buttonPrev != null) buttonPrev.onClick.AddListener(PreviousPage);
+			if (buttonNext != null) buttonNext.onClick.AddListener(NextPage);
 			ForceUpdate();
-		}
-
-		void Listen()
-		{
-			if (m_Listening) return;
-			m_Listening = true;
-			if (m_ButtonPrev != null) m_ButtonPrev.onClick.AddListener(PreviousPage);
-			if (m_ButtonNext != null) m_ButtonNext.onClick.AddListener(NextPage);
 		}
 
 		void Update()
 		{
-			if (m_PagesContainer != null && m_PagesContainer.childCount != m_CountedChildren) ForceUpdate();
+			if (pagesContainer != null && pagesContainer.childCount != m_CountedChildren) ForceUpdate();
 		}
 
 		/// <summary>Counts the pages again, keeps the page index in range, shows that page only and
@@ -62,13 +49,13 @@ namespace UnityEngine.UI
 			m_ActivePage = count == 0 ? 0 : Mathf.Clamp(m_ActivePage, 0, count - 1);
 			for (int i = 0; i < count; i++)
 			{
-				GameObject page = m_PagesContainer.GetChild(i).gameObject;
+				GameObject page = pagesContainer.GetChild(i).gameObject;
 				bool show = i == m_ActivePage;
 				if (page.activeSelf != show) page.SetActive(show);
 			}
-			if (m_ButtonPrev != null) m_ButtonPrev.interactable = m_ActivePage > 0;
-			if (m_ButtonNext != null) m_ButtonNext.interactable = m_ActivePage < count - 1;
-			if (m_PageText != null) m_PageText.text = count == 0 ? "0/0" : (m_ActivePage + 1) + "/" + count;
+			if (buttonPrev != null) buttonPrev.interactable = m_ActivePage > 0;
+			if (buttonNext != null) buttonNext.interactable = m_ActivePage < count - 1;
+			if (pageText != null) pageText.text = count == 0 ? "0/0" : (m_ActivePage + 1) + "/" + count;
 		}
 
 		public void SelectPage(int index)
