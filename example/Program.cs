@@ -105,6 +105,17 @@ public static class Program
 			if (result != null && m.ReturnType != typeof(void) && !(result is System.Collections.IEnumerator)) output.AppendLine(result.ToString());
 			return;
 		}
+		// No such method: with a value, a public field or property of that name is set (a slider's value,
+		// a switch left to the inspector), as the editor or a dragged handle would set it.
+		foreach (Component c in argument == null ? new Component[0] : go.GetComponents<Component>())
+		{
+			FieldInfo f = c.GetType().GetField(method, BindingFlags.Public | BindingFlags.Instance);
+			PropertyInfo p = f == null ? c.GetType().GetProperty(method, BindingFlags.Public | BindingFlags.Instance) : null;
+			if (f != null) f.SetValue(c, Convert(argument, f.FieldType));
+			else if (p != null && p.CanWrite) p.SetValue(c, Convert(argument, p.PropertyType));
+			else continue;
+			return;
+		}
 		throw new CommandException("no public method " + method + (argument == null ? "()" : "(arg)") + " on " + objectName);
 	}
 

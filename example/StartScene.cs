@@ -142,8 +142,8 @@ public static class StartScene
 			s.slot = slot;
 			s.assignItem = item.ID;
 			s.itemDatabase = db;
-			s.lockIcon = Obj("Lock", slot.gameObject, false);
-			s.xIcon = Obj("X", slot.gameObject, false);
+			s.lockIcon = Icon("Lock", slot.gameObject, "locked");
+			s.xIcon = Icon("X", slot.gameObject, "not in drops");
 			s.itemCount = Label(name + "Count", slot.gameObject);
 			Wire(slot.gameObject, s, "OnClick");
 			Wire(s.itemCount.gameObject, s, "OnStartSupplyClick");
@@ -151,6 +151,14 @@ public static class StartScene
 		Btn("StartGameButton", w, manager, "StartGame");
 		Btn("GameSettingsBackButton", w, manager, "HideGameSettingsWindow");
 		return w;
+	}
+
+	/// <summary>A status icon, hidden until its script shows it; its label tells what it marks.</summary>
+	static GameObject Icon(string name, GameObject parent, string label)
+	{
+		GameObject icon = Label(name, parent, label).gameObject;
+		icon.SetActive(false);
+		return icon;
 	}
 
 	/// <summary>Makes an existing object a button that calls target.method.</summary>
@@ -249,7 +257,7 @@ public static class StartScene
 			manage.slot = slot;
 			manage.itemDatabase = db.outfits;
 			manage.outfit = look;
-			manage.lockIcon = Obj("Lock", slot.gameObject, false);
+			manage.lockIcon = Icon("Lock", slot.gameObject, "locked");
 			Wire(slot.gameObject, manage, "OnClick");
 			grid.slot = manage;
 		}

@@ -205,9 +205,9 @@ public class StartScreenManager : MonoBehaviour
                 {
 			index = UnityEngine.Random.Range(1, this.levelInfo.Length + 1 ); //Levels are 1 indexed not 0
                 }
-                if( index > this.levelInfo.Length + 1 ) //Levels are 1 indexed not 0
+                if( index > this.levelInfo.Length ) //Levels are 1 indexed not 0
                 {
-                        index = this.levelInfo.Length + 1; //Levels are 1 indexed not 0
+                        index = this.levelInfo.Length; //Levels are 1 indexed not 0
                 }
 		
 		db.rules.data.level = index;

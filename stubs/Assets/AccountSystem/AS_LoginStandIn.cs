@@ -3,7 +3,7 @@
 // StartScreenManager.OnSuccessfulLogin(int id). Here there is no server and no password check: a user
 // name is an account in the local account store (accounts/accounts.json), a new name a new account.
 // "Stay Logged In" (the ZPlayerPrefs key the start screen reads) signs the last user in again when the
-// sign-in screen next opens.
+// start screen opens the sign-in screen on the next start (not after a logout).
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -33,9 +33,14 @@ public class AS_LoginStandIn : MonoBehaviour
         SignIn(name);
     }
 
+    bool opened;
+
+    // Only when the start screen opens the sign-in screen (its first opening): after a logout it asks again.
     void OnEnable()
     {
-        if (!StartScreenGlobals.globals.LoggedIn && ZPlayerPrefs.GetInt("Stay Logged In", 0, true) > 0)
+        bool first = !opened;
+        opened = true;
+        if (first && !StartScreenGlobals.globals.LoggedIn && ZPlayerPrefs.GetInt("Stay Logged In", 0, true) > 0)
             SignIn(ZPlayerPrefs.GetString("Stay Logged In User"));
     }
 
