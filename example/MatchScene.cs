@@ -44,7 +44,7 @@ public static class MatchScene
 		Obj("Projectiles").tag = "Projectiles";
 		Add<EventSystem>("EventSystem");
 
-		Camera cam = Add<Camera>("Main Camera");
+		Camera cam = Add<Camera>("MainCamera");
 		cam.tag = "MainCamera";
 		cam.orthographicSize = 8;
 		cam.transform.position = new Vector3(0, 0, -10);
@@ -55,18 +55,18 @@ public static class MatchScene
 		world.boxAppearEffect = Effect("BoxAppearEffect");
 		world.portalEffect = Effect("PortalEffect");
 		world.supplyBox = Box("SupplyBox", false);
-		GemPickup gem = Host.MakePrefab(Obj("Gem", (Transform)null, false).AddComponent<GemPickup>());
+		GemPickup gem = Host.MakePrefab(Trigger(Obj("Gem", (Transform)null, false), 0.4f).gameObject.AddComponent<GemPickup>()); // GameLevel shows its clones
 		gem.Value = 5;
 		gem.pickupEffect = Effect("GemPickupEffect");
-		Trigger(gem.gameObject, 0.4f);
-		world.levels = Levels.Select((blocks, i) => Level(i + 1, blocks, gem.gameObject)).ToArray();
+		GameObject fall = Effect("FallEffect");
+		world.levels = Levels.Select((blocks, i) => Level(i + 1, blocks, gem.gameObject, fall)).ToArray();
 
 		DropBox bomb = Box("BombBox", true);
 		world.playerPrefab = Character("PlayerPrefab", bomb, false, false);
 		world.playerPrefabNetworked = Character("NetworkPlayerPrefab", bomb, false, true);
 		world.botPrefab = Character("BotPrefab", bomb, true, false);
 		world.playerHealthPrefab = HealthCanvas();
-		world.hud = Hud(world);
+		world.hud = Hud();
 
 		// The project's layers: flying arrows have their own layer, which does not collide with itself
 		// (a multi-arrow shot starts three overlapping arrows); arrows stuck in place (Frozen, FrozenCleanup)
@@ -122,18 +122,11 @@ public static class MatchScene
 
 	static GameObject SlowZone(string name, float radius) => Zone(name, radius, go => go.AddComponent<AreaSlow>());
 
-	static UIProgressBar Bar(string name, GameObject parent)
-	{
-		UIProgressBar bar = Add<UIProgressBar>(name, parent);
-		bar.targetImage = Add<Image>(name + "Fill", bar.gameObject);
-		return bar;
-	}
-
 	static string Clean(string name) => new string(name.Where(char.IsLetterOrDigit).ToArray());
 
 	// ------------------------------------------------------------------ levels
 
-	static GameLevel Level(int n, float[][] blocks, GameObject gem)
+	static GameLevel Level(int n, float[][] blocks, GameObject gem, GameObject fall)
 	{
 		GameObject go = Obj("Level" + n, (Transform)null, false);
 		GameLevel level = go.AddComponent<GameLevel>();
@@ -143,7 +136,7 @@ public static class MatchScene
 		level.boundsMin = level.camBoundsMin = Point("BoundsMin", BoundsMin.x, BoundsMin.y);
 		level.boundsMax = level.camBoundsMax = Point("BoundsMax", BoundsMax.x, BoundsMax.y);
 		level.DeathLine = Point("DeathLine", 0, DeathLineY);
-		level.DeathLineEffect = Effect("FallEffect");
+		level.DeathLineEffect = fall;
 		level.SpawnPoints = SpawnXs.Select((x, i) => Point("Spawn" + (i + 1), x, Surface(x) + 2)).ToArray();
 		level.GemPoints = GemXs.Select((x, i) => Point("GemPoint" + (i + 1), x, Surface(x) + 0.5f)).ToArray();
 		level.GemObject = gem;
@@ -207,7 +200,6 @@ public static class MatchScene
 		c.animator = root.AddComponent<Animator>();
 		c.animator.AddTransition(Animator.AnyState, "AimBow", "BowAimed");
 		c.animator.AddTransition("BowAimed", "FireBow", "Idle");
-		c.foostepAudioSource = root.AddComponent<AudioSource>();
 		c.isBot = bot;
 		c.maxSpeed = 5;
 		c.accel = 50;
@@ -227,7 +219,6 @@ public static class MatchScene
 		// Ground sensor: a trigger at the feet and a ray down; the hill sensors sit behind and in front.
 		GroundDetection ground = root.AddComponent<GroundDetection>();
 		ground.groundSensors = Child(root, "GroundSensor", 0, 0.3f);
-		ground.groundSensors.AddComponent<AudioSource>();
 		BoxCollider2D feet = ground.groundSensors.AddComponent<BoxCollider2D>();
 		feet.isTrigger = true;
 		feet.size = new Vector2(0.7f, 0.62f);
@@ -270,8 +261,8 @@ public static class MatchScene
 		GameObject go = Obj("HealthCanvas", (Transform)null, false);
 		go.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
 		go.AddComponent<FollowTarget>().offset = V(0, 2.1f);
-		go.AddComponent<UpdateHealth>().bar = Bar("HealthBar", go);
-		go.AddComponent<UpdateShield>().bar = Bar("ShieldBar", go);
+		go.AddComponent<UpdateHealth>().bar = Add<UIProgressBar>("HealthBar", go);
+		go.AddComponent<UpdateShield>().bar = Add<UIProgressBar>("ShieldBar", go);
 		return Host.MakePrefab(go);
 	}
 
@@ -339,13 +330,12 @@ public static class MatchScene
 		bomb.fireEffect = flame;
 		bomb.flameCount = 5;
 		bomb.spread = 4;
-		bomb.flameDuration = 5;
 		return Host.MakePrefab(go);
 	}
 
 	// ------------------------------------------------------------------ HUD
 
-	static HUDController Hud(World world)
+	static HUDController Hud()
 	{
 		GameObject go = Obj("HUD");
 		go.AddComponent<Canvas>();
@@ -370,9 +360,9 @@ public static class MatchScene
 		Add<JoystickInput>("Joystick", go).gameObject.AddComponent<UIJoystick>();
 
 		hud.mainHealthBar = Add<UpdateHealth>("HealthDisplay", go);
-		hud.mainHealthBar.bar = Bar("HealthBar", hud.mainHealthBar.gameObject);
+		hud.mainHealthBar.bar = Add<UIProgressBar>("MainHealthBar", hud.mainHealthBar.gameObject);
 		hud.mainShieldBar = Add<UpdateShield>("ShieldDisplay", go);
-		hud.mainShieldBar.bar = Bar("ShieldBar", hud.mainShieldBar.gameObject);
+		hud.mainShieldBar.bar = Add<UIProgressBar>("MainShieldBar", hud.mainShieldBar.gameObject);
 		UpdateJemsDisplay gems = Add<UpdateJemsDisplay>("GemDisplay", go);
 		gems.db = GameAssets.playerInfo;
 		gems.text = hud.jemCount = Label("GemCount", gems.gameObject, "0");
@@ -439,7 +429,6 @@ public static class MatchScene
 				GameObject slotObject = Obj(slotName, content);
 				slotObject.AddComponent<Button>();
 				UIItemSlot slot = slotObject.AddComponent<UIItemSlot>();
-				slot.iconGraphic = Add<Image>(slotName + "Icon", slotObject);
 				Test_UIItemSlot_Assign assign = slotObject.AddComponent<Test_UIItemSlot_Assign>();
 				assign.slot = slot;
 				assign.assignItem = entry.ID;

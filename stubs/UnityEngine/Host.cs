@@ -347,8 +347,19 @@ namespace UnityEngine
 	{
 		internal static bool IsSerialized(FieldInfo f) =>
 			!f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized &&
-			(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) &&
-			!typeof(Delegate).IsAssignableFrom(f.FieldType);
+			(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializableType(f.FieldType, 0);
+
+		/// <summary>The types Unity serializes: primitives, enums, strings, its own value types, Object
+		/// references, [Serializable] classes and structs, and one-dimensional arrays and lists of them
+		/// (not dictionaries, delegates, interfaces or nested collections).</summary>
+		static bool IsSerializableType(Type t, int depth)
+		{
+			if (t.IsArray) return depth == 0 && t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType(), 1);
+			if (t.IsGenericType) return depth == 0 && t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializableType(t.GetGenericArguments()[0], 1);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
+				t.IsValueType && IsEngineType(t) || !t.IsInterface && !t.IsAbstract && t.Assembly != typeof(object).Assembly &&
+				t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
+		}
 
 		internal static bool IsEngineType(Type t) => t.Assembly == typeof(Object).Assembly;
 
@@ -373,7 +384,7 @@ namespace UnityEngine
 				if (f.GetValue(obj) != null) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(obj, "");
-				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
 				else if (IsSerializableClass(ft) && ft != obj.GetType())
 				{

@@ -26,15 +26,17 @@ namespace UnityEngine.Networking
 	[AttributeUsage(AttributeTargets.Method)] public class ClientAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public class ClientCallbackAttribute : Attribute { }
 
-	/// <summary>A script on a networked object. Every match runs in this one process, which is the hosting
-	/// side: server and local client at once, so every object is the server's and a local player's.</summary>
+	/// <summary>A script on a networked object. Not spawned, it is neither server nor client (a local game).</summary>
 	public class NetworkBehaviour : MonoBehaviour
 	{
 		uint m_SyncVarDirtyBits;
-		bool m_IsServer = true, m_IsClient = true, m_IsLocalPlayer = true, m_HasAuthority = true;
+		bool m_IsServer, m_IsClient, m_IsLocalPlayer, m_HasAuthority;
 
+		/// <summary>True once the object is spawned on the hosting side.</summary>
 		public bool isServer => m_IsServer;
+		/// <summary>True once the object is spawned: the host is also a client.</summary>
 		public bool isClient => m_IsClient;
+		/// <summary>True once spawned: every player of a one-process match is local to the host.</summary>
 		public bool isLocalPlayer => m_IsLocalPlayer;
 		public bool hasAuthority => m_HasAuthority;
 
@@ -68,7 +70,12 @@ namespace UnityEngine.Networking
 			m_IsServer = m_IsClient = m_IsLocalPlayer = m_HasAuthority = true;
 		}
 
-		internal override void OnCloned(Component source) => m_SyncVarDirtyBits = 0;
+		// A copy of a spawned object is a fresh, unspawned object (as in Unity).
+		internal override void OnCloned(Component source)
+		{
+			m_IsServer = m_IsClient = m_IsLocalPlayer = m_HasAuthority = false;
+			m_SyncVarDirtyBits = 0;
+		}
 	}
 
 	/// <summary>The server side. Spawn makes an object live on the host, which is server and local client.</summary>
