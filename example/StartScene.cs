@@ -72,6 +72,7 @@ public static class StartScene
 		manager.networkGameWindow = BuildLobby(manager, db);
 		manager.lobbyMenu = manager.networkGameWindow.GetComponentInChildren<LobbyMainMenu>(true);
 		manager.characterSelectWindow = BuildCharacterSelect(canvas, manager, db);
+		globals.player = manager.characterSelectWindow.transform.Find("CharacterPreview").gameObject; // the character the lobby's player takes
 		manager.storeWindow = BuildStore(canvas, manager);
 
 		// Settings: the mixer volumes, and the unlock-all switch of StartScreenGlobals.
@@ -169,7 +170,7 @@ public static class StartScene
 	{
 		var lobby = Add<LobbyManager>("LobbyManager");
 		lobby.db = db;
-		lobby.lobbyHooks = lobby.gameObject.AddComponent<CharacterSpawnHook>();
+		lobby.gameObject.AddComponent<CharacterSpawnHook>();
 		var menu = Add<LobbyMainMenu>("LobbyMainMenu", lobby.gameObject);
 		menu.lobbyManager = lobby;
 		menu.ipInput = Input("IpInput", menu.gameObject);

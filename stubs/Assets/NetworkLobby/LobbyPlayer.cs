@@ -10,8 +10,5 @@ namespace Prototype.NetworkLobby
     {
         /// <summary>The looks, name and team the player chose; given to the game player by the hook.</summary>
         public SavedCharacter characterData;
-
-        /// <summary>The name shown in the lobby.</summary>
-        public string playerName;
     }
 }
