@@ -124,6 +124,11 @@ public static class Program
 		if (type == typeof(string)) return value;
 		if (type.IsEnum) return Enum.Parse(type, value, true);
 		if (type == typeof(bool)) return bool.Parse(value);
+		if (type == typeof(Vector2) || type == typeof(Vector3)) // "x,y" or "x,y,z": a joystick's axis, a position
+		{
+			float[] v = value.Split(',').Select(Number).Concat(new[] { 0f }).ToArray();
+			return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
+		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
 		{
 			GameObject go = Find(value);

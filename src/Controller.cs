@@ -284,6 +284,7 @@ public partial class Controller : NetworkBehaviour
 			{
 				livesRemaining++;
 			}
+			item.Count--;
 
 			if (health > World.globals.currentPlayer.maxHealth)
 				health = World.globals.currentPlayer.maxHealth;
@@ -601,9 +602,9 @@ public partial class Controller : NetworkBehaviour
 			health -= ammount;
 		}
 
-		// Only strictly negative health shows a death message, while Update treats 0 as dead; the
-		// message appears only for the hit that crosses from positive.
-		if (health < 0)
+		// Health at or below 0 is death, as in Update; the message appears only for the hit that
+		// crosses from positive.
+		if (health <= 0)
 		{
 
 			string death_description = "Died a painful death";
@@ -1664,10 +1665,11 @@ public partial class Controller : NetworkBehaviour
 	{
 		for (int i = 0; i < World.globals.allPlayers.Length; i++)
 		{
+			spawnPos = World.globals.allPlayers[i].transform;
 			if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER)
 			{
-				// Single player uses random spawn points; networked play reuses spawnPos, which
-				// must already be set.
+				// Single player uses random spawn points; networked play spawns each player where
+				// the lobby placed it.
 				int v = UnityEngine.Random.Range(0, World.globals.level.SpawnPoints.Length);
 				spawnPos = World.globals.level.SpawnPoints[v];
 				World.globals.FocusCamera(spawnPos);

@@ -31,8 +31,8 @@ public class JoystickInput : MonoBehaviour {
             player.horizAxis = joystick.JoystickAxis.x;
         }
 
-		// The flag is cleared only when y is 0, at the end of the frame.
-		if(joystick.JoystickAxis.y == 0){
+		// The flag is cleared once x is back at 0, at the end of the frame.
+		if(joystick.JoystickAxis.x == 0){
 			joystickMoved = false;
 		}
     }
