@@ -17,12 +17,6 @@ public static class fts
         s0 = Vector3.zero;
         s1 = Vector3.zero;
 
-        // Written this way round so NaN is refused too.
-        if (!(proj_speed > 0f) || !(gravity > 0f))
-        {
-            return 0;
-        }
-
         double dx = target.x - proj_pos.x;
         double dy = target.y - proj_pos.y;
         double dz = target.z - proj_pos.z;
@@ -49,13 +43,7 @@ public static class fts
         double disc = v2 * v2 - g * (g * x * x + 2 * dy * v2);
         if (disc < 0)
         {
-            // A target at the edge of the range can come out a hair beyond it from float
-            // rounding; count that as the single grazing solution.
-            if (disc < -1e-6 * v2 * v2)
-            {
-                return 0;
-            }
-            disc = 0;
+            return 0;
         }
 
         double root = System.Math.Sqrt(disc);
@@ -74,22 +62,12 @@ public static class fts
     /// <summary>
     /// The farthest horizontal distance a projectile launched at <paramref name="speed"/> can land,
     /// when the landing point lies <paramref name="initial_height"/> below the launch point
-    /// (negative: above it). Best over all launch angles: (v / g) * sqrt(v^2 + 2 g h).
-    /// Returns 0 when no landing at that height can be reached.
+    /// (negative: above it): (v / g) * sqrt(v^2 + 2 g h), or 0 when that height cannot be reached.
     /// </summary>
     public static float ballistic_range(float speed, float gravity, float initial_height)
     {
-        if (!(speed > 0f) || !(gravity > 0f))
-        {
-            return 0f;
-        }
-
         double inner = (double)speed * speed + 2.0 * gravity * initial_height;
-        if (!(inner > 0))
-        {
-            return 0f;
-        }
-        return (float)(speed / (double)gravity * System.Math.Sqrt(inner));
+        return inner > 0 ? (float)(speed / (double)gravity * System.Math.Sqrt(inner)) : 0f;
     }
 
     private static Vector3 LaunchVector(double ux, double uz, double speed, double angle)

@@ -8,9 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public class Object
 	{
@@ -21,7 +19,6 @@ namespace UnityEngine
 		string objectName = "";
 
 		public virtual string name { get => objectName; set => objectName = value ?? ""; }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() => instanceId;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 		public override int GetHashCode() => instanceId;
@@ -94,7 +91,6 @@ namespace UnityEngine
 		public bool CompareTag(string t) => owner.CompareTag(t);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => owner.SendMessage(methodName, value, options);
 		public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => owner.BroadcastMessage(methodName, value, options);
 
 		/// <summary>Called right after the component is added to a GameObject.</summary>
 		internal virtual void OnAttach() { }
@@ -130,9 +126,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<Host.InvokeEntry> invokes = new List<Host.InvokeEntry>();
 
-		public bool useGUILayout { get; set; } = true;
-		public static void print(object message) => Debug.Log(message);
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			var co = new Coroutine(this, routine);
@@ -140,23 +133,9 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			MethodInfo m = Host.FindMethod(GetType(), methodName);
-			object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return StartCoroutine((IEnumerator)result);
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.Routine == routine) c.done = true; }
-		public void StopCoroutine(string methodName) { foreach (var c in coroutines) if (c.MethodName == methodName) c.done = true; }
-		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 
 		public void Invoke(string methodName, float time) => invokes.Add(new Host.InvokeEntry { method = methodName, due = Time.time + time, rate = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add(new Host.InvokeEntry { method = methodName, due = Time.time + time, rate = repeatRate });
-		public void CancelInvoke() => invokes.Clear();
-		public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-		public bool IsInvoking() => invokes.Count > 0;
-		public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
 	}
 
 	public class ScriptableObject : Object
@@ -183,7 +162,6 @@ namespace UnityEngine
 		string tagName = "Untagged";
 
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public string tag { get => tagName; set => tagName = value; }
 		public Transform transform { get; private set; }
 		public GameObject gameObject => this;
@@ -285,11 +263,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		/// <summary>Finds an active GameObject by name, or by a path like "Parent/Child".</summary>
 		public static GameObject Find(string name)
@@ -307,9 +280,7 @@ namespace UnityEngine
 			}
 			return Host.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.LiveObjects().Where(g => g.tagName == tag && g.activeInHierarchy).ToArray();
+		public static GameObject FindGameObjectWithTag(string tag) => Host.LiveObjects().FirstOrDefault(g => g.tagName == tag && g.activeInHierarchy);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -345,7 +316,6 @@ namespace UnityEngine
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 		public Transform Find(string n)
 		{
@@ -357,8 +327,6 @@ namespace UnityEngine
 			}
 			return children.FirstOrDefault(c => c.gameObject.name == n);
 		}
-		public Transform FindChild(string n) => Find(n);
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -391,11 +359,9 @@ namespace UnityEngine
 			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -404,17 +370,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Rotate(Quaternion.AngleAxis(angle, axis).eulerAngles, relativeTo);
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -427,21 +382,5 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin { get; set; }
-		public Vector2 offsetMax { get; set; }
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-		public enum Axis { Horizontal, Vertical }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) => sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-		}
 	}
 }

@@ -281,38 +281,19 @@ namespace UnityEngine
 	}
 
 	public class YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
-	}
 	public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting => Time.realtimeSinceStartup < until;
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => !p(); }
-	public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => p(); }
 
 	/// <summary>A running coroutine: stepped once a frame after Update, waiting on what it yields.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly IEnumerator Routine;
-		internal string MethodName => Routine?.GetType().Name.Split('>')[0].TrimStart('<');
 		internal bool done;
 		float waitUntil = -1;
 		Coroutine waitFor;
 		int lastFrame = -1;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Routine = routine; stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
 		internal void Step()
 		{
@@ -335,7 +316,7 @@ namespace UnityEngine
 					case WaitForSeconds w: waitUntil = Time.time + w.seconds; return;
 					case Coroutine c: if (!c.done) { waitFor = c; return; } continue;
 					case IEnumerator nested: stack.Push(nested); continue;
-					default: return; // null, WaitForEndOfFrame, WaitForFixedUpdate: next frame
+					default: return; // null: next frame
 				}
 			}
 			done = true;
@@ -444,11 +425,6 @@ namespace UnityEngine
 			t.localPosition = src.transform.localPosition;
 			t.localRotation = src.transform.localRotation;
 			t.localScale = src.transform.localScale;
-			if (src.transform is RectTransform srt && t is RectTransform drt)
-			{
-				drt.sizeDelta = srt.sizeDelta; drt.anchorMin = srt.anchorMin; drt.anchorMax = srt.anchorMax;
-				drt.pivot = srt.pivot; drt.offsetMin = srt.offsetMin; drt.offsetMax = srt.offsetMax;
-			}
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;

@@ -14,66 +14,44 @@ using System.Text.Json.Nodes;
 namespace UnityEngine
 {
 	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type t, Type t2) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName, int order = 0) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
-		public static float timeSinceLevelLoad => time - levelLoadTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		internal static bool inFixedStep;
-		internal static float levelLoadTime;
 
 		internal static void BeginFrame(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			time += deltaTime;
 		}
-		internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = fixedTime = levelLoadTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
+		internal static void Reset() { deltaTime = time = unscaledTime = fixedTime = 0; fixedDeltaTime = 0.02f; }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
 		/// <summary>Where Debug.Log lines go; standard output unless the host points it elsewhere.</summary>
 		public static Action<string> output = Console.WriteLine;
 		public static void Log(object message) => output(message?.ToString() ?? "Null");
 		public static void Log(object message, Object context) => Log(message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarning(object message) => Log("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Log("Error: " + message);
 		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception e) => Log("Exception: " + e);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0, bool depthTest = true) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0, bool depthTest = true) { }
-		public static void Break() { }
 	}
-
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor }
 
 	public static class Application
 	{
@@ -88,15 +66,8 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string dataPath => AppContext.BaseDirectory;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => false;
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static int targetFrameRate { get; set; } = -1;
-		public static string version => "1.0";
 		public static void Quit() => Debug.Log("Application.Quit");
-		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 	}
 
 	public static class Resources
@@ -155,7 +126,6 @@ namespace UnityEngine
 		/// <summary>Names a layer, as the project's tag manager would.</summary>
 		public static void SetLayerName(int layer, string name) => names[layer] = name;
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-		public static string LayerToName(int layer) => names[layer] ?? "";
 		public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 	}
 
@@ -180,13 +150,10 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
-		public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
 		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 		/// <summary>Forgets the values held in memory, so the next read comes from the folder again.</summary>
 		public static void Reload() => values = null;
@@ -294,11 +261,6 @@ namespace UnityEngine
 		static readonly List<Touch> touches = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static Vector2 mouseScrollDelta { get; set; }
-		public static bool anyKey => held.Count > 0;
-		public static bool anyKeyDown => down.Count > 0;
-		public static bool touchSupported => true;
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount => touches.Count;
 		public static Touch GetTouch(int index) => touches[index];
 
@@ -325,10 +287,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-		public static bool GetButton(string name) => GetKey(KeyFromName(name));
-		public static bool GetButtonDown(string name) => GetKeyDown(KeyFromName(name));
-		public static bool GetButtonUp(string name) => GetKeyUp(KeyFromName(name));
 		public static float GetAxis(string name)
 		{
 			if (axes.TryGetValue(name, out float v)) return v;
@@ -336,7 +294,6 @@ namespace UnityEngine
 			if (name == "Vertical") return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1 : 0);
 			return 0;
 		}
-		public static float GetAxisRaw(string name) => GetAxis(name);
 
 		/// <summary>Unity's key names: "a", "space", "left shift", "up", "escape", "mouse 0"...</summary>
 		public static KeyCode KeyFromName(string name)
@@ -379,18 +336,12 @@ namespace UnityEngine
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
 		public static float dpi { get; set; } = 96;
-		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; }
 	}
 
 	[Serializable]
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int horizontal => left + right;
-		public int vertical => top + bottom;
 	}
 
 	public enum CursorLockMode { None, Locked, Confined }
@@ -407,7 +358,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public int buildIndex { get; internal set; }
 		public string name { get; internal set; }
-		public bool isLoaded => true;
 	}
 	public enum LoadSceneMode { Single, Additive }
 
@@ -424,11 +374,8 @@ namespace UnityEngine.SceneManagement
 		internal static void Reset() { pending = null; active = new Scene { buildIndex = -1, name = "" }; }
 
 		public static Scene GetActiveScene() => active;
-		public static int sceneCountInBuildSettings => builders.Count;
 		/// <summary>Loads at the end of the current frame, as Unity does.</summary>
 		public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
-		public static void LoadScene(string sceneName) => pending = builders.First(b => b.Value.name == sceneName).Key;
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
 
 		internal static void LoadPending()
 		{
@@ -444,7 +391,6 @@ namespace UnityEngine.SceneManagement
 			foreach (GameObject go in Host.LiveObjects())
 				if (go.transform.parent == null && !go.dontDestroyOnLoad && !go.destroyed) Host.DestroyNow(go);
 			active = new Scene { buildIndex = index, name = builders[index].name };
-			Time.levelLoadTime = Time.time;
 			using (Host.Loading()) builders[index].build();
 			sceneLoaded?.Invoke(active, LoadSceneMode.Single);
 		}

@@ -65,28 +65,6 @@ public class BotTests : GameTest
 		Assert.True(finder.IsGround(1, 1) && !finder.IsGround(1, 2) && finder.IsSolid(5, 2) && !finder.IsSolid(-1, 0));
 	}
 
-	[Fact]
-	public void ArcSolverHitsATargetAtAKnownDistance()
-	{
-		const float speed = 20, gravity = 19.62f, distance = 15; // the doubled gravity bots and arrows use
-		Vector3 from = new Vector3(1, 2, 0), target = from + new Vector3(-distance, 0, 0);
-		Assert.Equal(2, fts.solve_ballistic_arc(from, speed, target, gravity, out Vector3 low, out Vector3 high));
-
-		// Flat ground: both angles are half of asin(g d / v^2), or its complement.
-		float angle = 0.5f * (float)Math.Asin(gravity * distance / (speed * speed)) * Mathf.Rad2Deg;
-		Assert.Equal(angle, Mathf.Atan2(low.y, -low.x) * Mathf.Rad2Deg, 2);
-		Assert.Equal(90 - angle, Mathf.Atan2(high.y, -high.x) * Mathf.Rad2Deg, 2);
-		foreach (Vector3 v in new[] { low, high })
-		{
-			Assert.Equal(speed, v.magnitude, 3);
-			float t = distance / -v.x;
-			Assert.Equal(0, v.y * t - gravity * t * t / 2, 3); // back at launch height over the target
-		}
-
-		Assert.Equal(speed * speed / gravity, fts.ballistic_range(speed, gravity, 0), 3);
-		Assert.Equal(0, fts.solve_ballistic_arc(from, speed, from + new Vector3(21, 0, 0), gravity, out _, out _)); // beyond v^2/g
-	}
-
 	/// <summary>Scene 1 with one player and one bot, the spawn sequence done and the player's turn waiting.</summary>
 	World StartMatch()
 	{

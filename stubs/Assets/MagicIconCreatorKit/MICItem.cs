@@ -12,32 +12,26 @@ using UnityEngine.EventSystems;
 
 namespace MagicIconCreator
 {
-	[RequireComponent(typeof(CanvasGroup))]
 	public class MICItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
-		/// <summary>The item being dragged, or null.</summary>
 		public static MICItem itemBeingDragged;
 
-		/// <summary>Set when a drop (or the move that follows it) took care of the item.</summary>
 		[NonSerialized] public bool dropHandled;
 
 		[SerializeField] Slot m_CurrentSlot;
 
 		Vector2 dragOffset;
-		Transform startParent;
-		Vector3 startPosition;
 
-		/// <summary>The slot that holds this item, or null.</summary>
 		public Slot currentSlot { get => m_CurrentSlot; internal set => m_CurrentSlot = value; }
 
 		void Awake()
 		{
 			if (GetComponent<CanvasGroup>() == null) gameObject.AddComponent<CanvasGroup>();
-			// An item placed under a slot in the scene belongs to that slot.
+			// An item placed under a slot belongs to that slot.
 			if (m_CurrentSlot == null && transform.parent != null)
 			{
 				Slot slot = transform.parent.GetComponent<Slot>();
-				if (slot != null && slot.GetItem() == null) slot.AddItem(this);
+				if (slot != null) slot.AddItem(this);
 			}
 		}
 
@@ -45,13 +39,9 @@ namespace MagicIconCreator
 		{
 			itemBeingDragged = this;
 			dropHandled = false;
-			startParent = transform.parent;
-			startPosition = transform.position;
 			dragOffset = (Vector2)transform.position - eventData.position;
 			GetComponent<CanvasGroup>().blocksRaycasts = false;
-			// Under the canvas root the item is drawn above the rest of the UI while dragged.
-			Canvas canvas = GetComponentInParent<Canvas>();
-			if (canvas != null) transform.SetParent(canvas.transform, true);
+			transform.SetParent(GetComponentInParent<Canvas>().transform, true);
 		}
 
 		public void OnDrag(PointerEventData eventData)
@@ -61,19 +51,11 @@ namespace MagicIconCreator
 
 		public void OnEndDrag(PointerEventData eventData)
 		{
-			if (itemBeingDragged == this) itemBeingDragged = null;
+			itemBeingDragged = null;
 			if (dropHandled) return;
-			// Nobody took the item: back to its slot (or where the drag began).
-			if (m_CurrentSlot != null)
-			{
-				transform.SetParent(m_CurrentSlot.transform, true);
-				transform.position = m_CurrentSlot.transform.position;
-			}
-			else
-			{
-				transform.SetParent(startParent, true);
-				transform.position = startPosition;
-			}
+			// Nobody took the item: back to its slot.
+			transform.SetParent(m_CurrentSlot.transform, true);
+			transform.position = m_CurrentSlot.transform.position;
 			GetComponent<CanvasGroup>().blocksRaycasts = true;
 		}
 
@@ -81,9 +63,7 @@ namespace MagicIconCreator
 		public void ThrowToWorld()
 		{
 			dropHandled = true;
-			if (m_CurrentSlot != null) m_CurrentSlot.Release(this);
-			m_CurrentSlot = null;
-			if (itemBeingDragged == this) itemBeingDragged = null;
+			m_CurrentSlot.Release(this);
 			Destroy(gameObject);
 		}
 	}

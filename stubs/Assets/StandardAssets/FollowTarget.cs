@@ -7,10 +7,7 @@ namespace UnityStandardAssets.Utility
 {
     public class FollowTarget : MonoBehaviour
     {
-        /// <summary>The transform to follow; while it is unset or destroyed this object stays where it is.</summary>
         public Transform target;
-
-        /// <summary>Kept between the target's position and this object's position (the prefab sets it).</summary>
         public Vector3 offset;
 
         void LateUpdate()

@@ -10,13 +10,12 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] GameObject m_TargetContent;
 
-		/// <summary>The page this tab shows while it is on. Optional.</summary>
 		public GameObject targetContent { get => m_TargetContent; set { m_TargetContent = value; ShowContent(); } }
 
 		protected override void Awake()
 		{
 			base.Awake();
-			onValueChanged.AddListener(OnValueChanged);
+			onValueChanged.AddListener(on => ShowContent());
 		}
 
 		protected override void OnEnable()
@@ -25,11 +24,9 @@ namespace UnityEngine.UI
 			ShowContent();
 		}
 
-		void OnValueChanged(bool on) => ShowContent();
-
 		void ShowContent()
 		{
-			if (m_TargetContent != null && m_TargetContent.activeSelf != isOn) m_TargetContent.SetActive(isOn);
+			if (m_TargetContent != null) m_TargetContent.SetActive(isOn);
 		}
 	}
 }
