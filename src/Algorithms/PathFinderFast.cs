@@ -45,11 +45,6 @@ namespace Algorithms
 
         public PathFinderFast(byte[,] grid)
         {
-            if (grid == null)
-            {
-                throw new System.ArgumentNullException(nameof(grid));
-            }
-
             this.grid = grid;
             gridWidth = grid.GetLength(0);
             gridHeight = grid.GetLength(1);

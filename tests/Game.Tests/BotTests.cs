@@ -10,17 +10,6 @@ using Xunit;
 /// <summary>Job 15: bots find paths and shots, take their turn in the match, and the bee swarm chases.</summary>
 public class BotTests : GameTest
 {
-	readonly List<string> log = new List<string>();
-	readonly Action<string> console = Debug.output;
-
-	public BotTests() => Debug.output = log.Add;
-
-	public override void Dispose()
-	{
-		Debug.output = console;
-		base.Dispose();
-	}
-
 	/// <summary>A 16×8 grid (1 open, 0 solid) with a floor, a pillar two cells high at x 5 and a step of the given height from x 10.</summary>
 	static byte[,] Grid(int step)
 	{
@@ -116,7 +105,7 @@ public class BotTests : GameTest
 		Assert.Same(player, world.currentPlayer);
 		Assert.False(bot.IsMyTurn);
 		Assert.True(world.hud.PlayerReady.gameObject.activeSelf);
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception:"));
+		NoExceptions();
 	}
 
 	[Fact]
@@ -146,6 +135,6 @@ public class BotTests : GameTest
 		bot.transform.position = new Vector3(20, -6, 0);
 		Host.Run(5f);
 		Assert.True(player.health < 100, "stung"); // it reached the player
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception:"));
+		NoExceptions();
 	}
 }

@@ -7,32 +7,8 @@ using Xunit;
 
 /// <summary>DESIGN jobs 9-14 and 16, typed into the match (scene 1) the example builds, and the rules they rest on.
 /// Level 1: flat ground at y = -6 from x = -24 to 24, except a step (6 to 16); spawn points at x = -18, -9, 0, 9, 18.</summary>
-public class MatchJobTests : GameTest
+public class MatchJobTests : TypedGameTest
 {
-	readonly List<string> log = new List<string>();
-	readonly System.Action<string> console = Debug.output;
-
-	public MatchJobTests()
-	{
-		Debug.output = log.Add;
-		Program.Boot();
-	}
-
-	public override void Dispose()
-	{
-		Debug.output = console;
-		base.Dispose();
-	}
-
-	/// <summary>Types the commands; fails on one the example refuses or a script that throws.</summary>
-	string Type(params string[] lines)
-	{
-		string output = string.Concat(lines.Select(Program.Execute));
-		foreach (string refusal in new[] { "no object", "not shown", "no public method", "takes no click", "usage:", "unknown command" })
-			Assert.DoesNotContain(refusal, output);
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception:"));
-		return output;
-	}
 
 	static World W => World.globals;
 	static Controller Archer => W.allPlayers[0];

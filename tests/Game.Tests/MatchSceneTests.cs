@@ -10,27 +10,16 @@ using Xunit;
 /// <summary>Scene 1 as the example builds it: the match starts, characters are wired to their own parts, arrows hit.</summary>
 public class MatchSceneTests : GameTest
 {
-	readonly List<string> log = new List<string>();
-	readonly Action<string> console = Debug.output;
 	World world;
 
 	public MatchSceneTests()
 	{
-		Debug.output = log.Add;
 		GameAssets.Load();
 		SceneManager.RegisterScene(1, "Match", MatchScene.Build);
 		SceneManager.LoadNow(1);
 		Host.Run(0.1f);
 		world = World.globals;
 	}
-
-	public override void Dispose()
-	{
-		Debug.output = console;
-		base.Dispose();
-	}
-
-	void NoExceptions() => Assert.DoesNotContain(log, l => l.StartsWith("Exception:"));
 
 	[Fact]
 	public void MatchSpawnsTheRulesPlayersAndBotsWhoLandOnTheLevelGround()

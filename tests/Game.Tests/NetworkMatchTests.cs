@@ -7,32 +7,12 @@ using UnityEngine.Networking;
 using Xunit;
 
 /// <summary>DESIGN job 17: the hosted network match, typed into the example as a player runs it.</summary>
-public class NetworkMatchTests : GameTest
+public class NetworkMatchTests : TypedGameTest
 {
-	readonly List<string> log = new List<string>();
-	readonly Action<string> console = Debug.output;
-
-	public NetworkMatchTests()
-	{
-		Debug.output = log.Add;
-		Program.Boot();
-	}
-
 	public override void Dispose()
 	{
-		Debug.output = console;
 		Environment.SetEnvironmentVariable("GAME_LOBBY_HOST", null);
 		base.Dispose();
-	}
-
-	/// <summary>Types the commands; fails on one the example refuses or a script that throws.</summary>
-	string Type(params string[] lines)
-	{
-		string output = string.Concat(lines.Select(Program.Execute));
-		foreach (string refusal in new[] { "no object", "not shown", "no public method", "takes no click", "usage:", "unknown command" })
-			Assert.DoesNotContain(refusal, output);
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception:"));
-		return output;
 	}
 
 	[Fact]

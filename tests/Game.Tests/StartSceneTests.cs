@@ -7,26 +7,16 @@ public class StartSceneTests : GameTest
 	[Fact]
 	public void StartScreenOpensWithOnlyTheMenusShownAndEveryWindowRuns()
 	{
-		var lines = new List<string>();
-		System.Action<string> console = Debug.output;
-		Debug.output = lines.Add;
-		try
-		{
-			Program.Boot(); // builds scene 0 and runs its first frame
-			StartScreenManager m = Object.FindObjectOfType<StartScreenManager>();
-			Assert.True(m.gameMenuGroup.activeInHierarchy && m.gameMenuGroup2.activeInHierarchy);
-			GameObject[] windows = { m.settingsWindow, m.loginWindow, m.gameTypeWindow, m.gameModeWindow, m.levelSelectWindow,
-				m.networkGameWindow, m.characterSelectWindow, m.gameSettingsWindow, m.storeWindow, m.lobbyBackground, m.WelcomScreen };
-			foreach (GameObject w in windows) Assert.False(w.activeInHierarchy, w.name + " is shown");
+		Program.Boot(); // builds scene 0 and runs its first frame
+		StartScreenManager m = Object.FindObjectOfType<StartScreenManager>();
+		Assert.True(m.gameMenuGroup.activeInHierarchy && m.gameMenuGroup2.activeInHierarchy);
+		GameObject[] windows = { m.settingsWindow, m.loginWindow, m.gameTypeWindow, m.gameModeWindow, m.levelSelectWindow,
+			m.networkGameWindow, m.characterSelectWindow, m.gameSettingsWindow, m.storeWindow, m.lobbyBackground, m.WelcomScreen };
+		foreach (GameObject w in windows) Assert.False(w.activeInHierarchy, w.name + " is shown");
 
-			// Every window's scripts find what they read when it opens.
-			foreach (GameObject w in windows) w.SetActive(true);
-			Host.Run(0.1f, Program.FrameTime);
-		}
-		finally
-		{
-			Debug.output = console;
-		}
-		Assert.DoesNotContain(lines, l => l.StartsWith("Exception:"));
+		// Every window's scripts find what they read when it opens.
+		foreach (GameObject w in windows) w.SetActive(true);
+		Host.Run(0.1f, Program.FrameTime);
+		NoExceptions();
 	}
 }

@@ -8,32 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>DESIGN jobs 1-8, typed into the start screen the example builds, as a player runs them.</summary>
-public class StartScreenJobTests : GameTest
+public class StartScreenJobTests : TypedGameTest
 {
-	readonly List<string> log = new List<string>();
-	readonly System.Action<string> console = Debug.output;
-
-	public StartScreenJobTests()
-	{
-		Debug.output = log.Add;
-		Program.Boot();
-	}
-
-	public override void Dispose()
-	{
-		Debug.output = console;
-		base.Dispose();
-	}
-
-	/// <summary>Types the commands; fails on one the example refuses or a script that throws.</summary>
-	string Type(params string[] lines)
-	{
-		string output = string.Concat(lines.Select(Program.Execute));
-		foreach (string refusal in new[] { "no object", "not shown", "no public method", "takes no click", "usage:", "unknown command" })
-			Assert.DoesNotContain(refusal, output);
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception:"));
-		return output;
-	}
 
 	void Restart()
 	{
