@@ -168,6 +168,7 @@ namespace UnityEngine
 		public static object FromJson(string json, Type type)
 		{
 			object obj = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Activator.CreateInstance(type, true);
+			Serialization.ApplyDefaults(obj);
 			FromJsonOverwrite(json, obj);
 			return obj;
 		}

@@ -349,6 +349,17 @@ public class StartScreenJobTests : TypedGameTest
 		Assert.True(StartScreenGlobals.globals.LoggedIn);
 		Assert.False(Shown("WelcomeScreen"));
 		Assert.Equal(1000, Player.jems);
+
+		// The account keeps its gems and used code: a later start does not welcome it again, a new account is welcomed.
+		Restart();
+		Login("ann");
+		Type("wait 0.05");
+		Assert.False(Shown("WelcomeScreen"));
+		Assert.Equal((1000, "JUMP_START"), (Player.jems, Player.codesused.Single()));
+		Type("click LogoutButton");
+		Login("bob");
+		Type("wait 0.05");
+		Assert.True(Shown("WelcomeScreen"));
 	}
 
 	[Fact]

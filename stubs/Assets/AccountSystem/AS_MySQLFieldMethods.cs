@@ -1,29 +1,36 @@
 // Stand-in for the third-party "Account System" kit (AS_* types), which is not in the repository:
-// AS_MySQLFieldMethods, which in the kit uploads and downloads an account's custom fields to its
-// server. There is no server here: each account's data is a JSON file in a local account store,
-// the folder "accounts" under Application.persistentDataPath. The kit answers through a callback
-// once its request is done; so does this stand-in, on the next frame, after the caller has returned.
+// AS_MySQLFieldMethods, which in the kit uploads and downloads an account's custom data to its
+// server. There is no server here: each account's data (see AS_AccountInfo) is a JSON file in a local
+// account store, the folder "accounts" under Application.persistentDataPath. The kit answers through a
+// callback once its request is done; so does this stand-in, on the next frame, after the caller has returned.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using DranoDex;
 using UnityEngine;
 
 public static class AS_MySQLFieldMethods
 {
-    /// <summary>Reads the account's stored fields into accountInfo, then calls back.</summary>
+    /// <summary>Hands the account's stored data to the game's databases, then calls back. An account with
+    /// nothing stored yet has the defaults: no gems, codes or unlocks of its own.</summary>
     public static void TryToDownload(AS_AccountInfo accountInfo, int accountId, Action<string> callback, string storeFolder)
     {
         string path = AccountPath(accountId);
-        if (File.Exists(path)) JsonUtility.FromJsonOverwrite(File.ReadAllText(path), accountInfo);
+        JsonUtility.FromJson<AS_AccountInfo>(File.Exists(path) ? File.ReadAllText(path) : "{}").WriteTo(Owner(accountInfo));
         AS_CallbackRunner.Later(callback, "Downloaded the data of account " + accountId);
     }
 
-    /// <summary>Writes accountInfo's fields as the account's stored data, then calls back.</summary>
+    /// <summary>Stores the account's data, taken from the game's databases, then calls back.</summary>
     public static void TryToUpload(AS_AccountInfo accountInfo, int accountId, Action<string> callback, string storeFolder)
     {
+        accountInfo.ReadFrom(Owner(accountInfo));
         File.WriteAllText(AccountPath(accountId), JsonUtility.ToJson(accountInfo));
         AS_CallbackRunner.Later(callback, "Uploaded the data of account " + accountId);
     }
+
+    static GlobalDatabase Owner(AS_AccountInfo accountInfo) =>
+        UnityEngine.Object.FindObjectsOfType<GlobalDatabase>().First(db => db.accountInfo == accountInfo);
 
     /// <summary>The local account store's folder.</summary>
     public static string Folder()
