@@ -388,7 +388,7 @@ namespace UnityEngine
 			{
 				var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
 				var map0 = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-				CopyFields(so, copy, map0, false);
+				CopyFields(so, copy, map0);
 				copy.name = so.name + "(Clone)";
 				Host.scriptableObjects.Add(copy);
 				return copy;
@@ -400,7 +400,7 @@ namespace UnityEngine
 			root.name = source.name + "(Clone)";
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component src && !(src is Transform))
-					CopyFields(src, (Component)pair.Value, map, true);
+					CopyFields(src, (Component)pair.Value, map);
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component src) ((Component)pair.Value).OnCloned(src);
 			Transform rt = root.transform;
@@ -440,7 +440,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		static void CopyFields(object src, object dst, Dictionary<object, object> map, bool component)
+		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
 			foreach (FieldInfo f in Serialization.Fields(src.GetType(), f => !f.IsStatic && !f.IsLiteral))
 			{
@@ -449,7 +449,6 @@ namespace UnityEngine
 				f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
 			}
 			if (src is Behaviour sb) ((Behaviour)dst).SetEnabledSilently(sb.enabled);
-			if (src is Object so && dst is Object dobj && !(src is Component)) dobj.name = so.name;
 		}
 
 		static object CopyValue(object v, Dictionary<object, object> map, int depth)
