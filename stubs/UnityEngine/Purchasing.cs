@@ -1,7 +1,7 @@
 // Stands in for Unity IAP (namespace UnityEngine.Purchasing): the codeless IAPButton and the product
 // type its event carries. There is no store here: the billing stand-in answers UNPAID, so a purchase
 // request (the button's click, PurchaseProduct) is only logged as not paid. Only a test's own call
-// to CompletePurchaseForTest fires onPurchaseComplete.
+// to CompletePurchaseForTest (internal, visible to tests/Game.Tests alone) fires onPurchaseComplete.
 using System;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -27,6 +27,6 @@ namespace UnityEngine.Purchasing
 
 		/// <summary>FOR TESTS ONLY: acts as if the store confirmed a paid purchase of productId and runs
 		/// onPurchaseComplete. No player action reaches this; a test calls it to check what a paid purchase grants.</summary>
-		public void CompletePurchaseForTest() => onPurchaseComplete.Invoke(new Product());
+		internal void CompletePurchaseForTest() => onPurchaseComplete.Invoke(new Product());
 	}
 }
