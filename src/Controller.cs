@@ -268,7 +268,7 @@ public partial class Controller : NetworkBehaviour
 
 	public void ConsumeItem(DranoDex.ItemInfo item)
 	{
-		if (item.Consumable == true)
+		if (item.Consumable == true && item.Count > 0)
 		{
 			if (item.Name == "Health")
 			{

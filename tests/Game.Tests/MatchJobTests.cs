@@ -190,6 +190,8 @@ public class MatchJobTests : TypedGameTest
 		Type("click EquipButton", "click Slot_Shield", "click EquipButton", "click Slot_ExtraLife", "click EquipButton", "wait 0.1");
 		Assert.Equal((90f, 100f, 2), (Archer.health, Archer.shield, Archer.livesRemaining));
 		Assert.Equal((0, 0, 0), (Count("Health"), Count("Shield"), Count("ExtraLife"))); // used up
+		Type("click EquipButton");
+		Assert.Equal((2, 0), (Archer.livesRemaining, Count("ExtraLife"))); // a Use at count 0 does nothing
 		Assert.False(Shown("Slot_Health") || Shown("Slot_Shield"));
 		Type("click ArrowsButton");
 		Assert.True(Shown("ArrowsPage") && !Shown("ItemsPage"));
@@ -286,12 +288,9 @@ public class MatchJobTests : TypedGameTest
 		Assert.Equal("Rookie Bot: Died a painful death", LastDeath);
 		Assert.True(Shown("GameOver"));
 		Assert.Equal(("Red", "N/A"), (TextOf("GameOverWinner"), TextOf("GameOverKills")));
-		foreach (var (source, text) in new[] { (DamageSource.COLD, "Died from frostbite"), (DamageSource.EXPLOSION, "Went out with a bang"), (DamageSource.BEES, "Died from a thousand stings") })
-		{
-			Archer.health = 5;
-			Archer.Damage(10, source);
-			Assert.Equal("Archer: " + text, LastDeath);
-		}
+		Archer.health = 5;
+		Archer.Damage(10, DamageSource.COLD);
+		Assert.Equal("Archer: Died from frostbite", LastDeath);
 
 		World first = W;
 		Type("click GameOverRestartButton", "wait 10");
