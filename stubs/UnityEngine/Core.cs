@@ -209,13 +209,6 @@ namespace UnityEngine
 			components[components.IndexOf(old)] = t;
 			transform = t;
 		}
-		internal void SetTransform(Transform t)
-		{
-			components.Remove(transform);
-			transform = t;
-			t.owner = this;
-			components.Insert(0, t);
-		}
 
 		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
@@ -307,7 +300,6 @@ namespace UnityEngine
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTransform == null) return;
@@ -315,7 +307,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 		public Transform Find(string n)
 		{

@@ -159,12 +159,6 @@ namespace UnityEngine
 			float hh = orthographicSize, hw = hh * aspect;
 			return new Vector3(((position.x - c.x) / (2f * hw) + 0.5f) * pixelWidth, ((position.y - c.y) / (2f * hh) + 0.5f) * pixelHeight, position.z - c.z);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Vector3 c = transform.position;
-			float hh = orthographicSize, hw = hh * aspect;
-			return new Vector3(c.x + (position.x / pixelWidth - 0.5f) * 2f * hw, c.y + (position.y / pixelHeight - 0.5f) * 2f * hh, c.z + position.z);
-		}
 		/// <summary>Draws nothing; as in Unity, the scripts on each visible renderer get OnWillRenderObject first.</summary>
 		public void Render()
 		{

@@ -152,8 +152,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 		/// <summary>Forgets the values held in memory, so the next read comes from the folder again.</summary>
 		public static void Reload() => values = null;
@@ -248,12 +246,10 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
-	/// <summary>Input state; the host sets keys, buttons, pointer and touches, the scripts read them.
+	/// <summary>Input state; the host sets keys, buttons and pointer (no touches), the scripts read them.
 	/// GetKeyDown/GetKeyUp are true for the one frame after the change.</summary>
 	public static class Input
 	{
@@ -275,8 +271,6 @@ namespace UnityEngine
 		public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
 		/// <summary>Host: sets a virtual axis ("Horizontal", "Mouse ScrollWheel"...).</summary>
 		public static void SetAxis(string name, float value) => axes[name] = value;
-		/// <summary>Host: the touches of this frame.</summary>
-		public static void SetTouches(params Touch[] t) { touches.Clear(); touches.AddRange(t); }
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 		internal static void ResetAll() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touches.Clear(); mousePosition = Vector3.zero; }
 

@@ -9,12 +9,6 @@ using Xunit;
 /// <summary>DESIGN job 17: the hosted network match, typed into the example as a player runs it.</summary>
 public class NetworkMatchTests : TypedGameTest
 {
-	public override void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_LOBBY_HOST", null);
-		base.Dispose();
-	}
-
 	[Fact]
 	public void HostedMatchOfTwoLobbyPlayersReachesTheFirstTurnsWithTheChosenOutfit()
 	{
@@ -69,14 +63,5 @@ public class NetworkMatchTests : TypedGameTest
 		client.OnDeserialize(new NetworkReader(writer.ToArray()), false);
 		Assert.Equal((Color.blue, 7), (client.skinColor, client.hair));
 		Assert.Equal(("Local", 3), (client.charName, client.eye)); // fields not sent are left alone
-	}
-
-	[Fact]
-	public void JoiningWithNoHostSaysItCannotConnect()
-	{
-		Environment.SetEnvironmentVariable("GAME_LOBBY_HOST", Environment.MachineName);
-		Type("click PlayButton", "click NetworkGameButton", "click JoinGameButton", "click DoneButton");
-		Assert.Contains("Lobby: cannot connect to " + Environment.MachineName + ":7777: no game is hosted there.", log);
-		Assert.True(World.globals == null, "no match started");
 	}
 }

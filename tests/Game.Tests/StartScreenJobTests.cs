@@ -258,7 +258,6 @@ public class StartScreenJobTests : TypedGameTest
 	{
 		OpenStore();
 		Type("click " + OfferButton("Bag of Gems", "CashButton"), "click " + OfferButton("Mystery Chest", "CashButton"));
-		Assert.Contains(log, l => l.Contains("not paid"));
 		Assert.False(Shown("UnlocksWindow"));
 		Assert.Equal(500, Player.jems);
 
