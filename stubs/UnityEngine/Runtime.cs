@@ -272,7 +272,7 @@ namespace UnityEngine
 		/// <summary>Host: sets a virtual axis ("Horizontal", "Mouse ScrollWheel"...).</summary>
 		public static void SetAxis(string name, float value) => axes[name] = value;
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
-		internal static void ResetAll() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touches.Clear(); mousePosition = Vector3.zero; }
+		internal static void ResetAll() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
