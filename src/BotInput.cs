@@ -188,7 +188,7 @@ public partial class BotInput : MonoBehaviour {
             {
                 shotSpeed = (maxShotSpeed / 10) * i;
 
-                if (InRangeForShot(target, shotSpeed))
+                if (InRangeForShot(start, target, shotSpeed))
                 { // if the distance to the target is within range for the shot speed
                     Vector3[] shotVectors = { new Vector3(), new Vector3() };
                     Debug.DrawLine(start, target, Color.green);
@@ -229,11 +229,11 @@ public partial class BotInput : MonoBehaviour {
         return hitFound;
     }
 
-    bool InRangeForShot(Vector3 target, float shotSpeed)
+    bool InRangeForShot(Vector3 start, Vector3 target, float shotSpeed)
     {   //returns true if the parabola arc is within reach of the target.
         // * note * the parabola function uses the angle to the target... we use source height, aiming height, and distance to the target only
-        float range = Mathf.Abs(fts.ballistic_range(shotSpeed, -gravity, target.y - transform.position.y));
-        return (Vector3.Distance(target, transform.position) < range);
+        float range = Mathf.Abs(fts.ballistic_range(shotSpeed, -gravity, target.y - start.y));
+        return (Vector3.Distance(target, start) < range);
     }
     TargetInfo DetermineBestTarget()
     {
@@ -273,8 +273,8 @@ public partial class BotInput : MonoBehaviour {
             return false;
         }
         //making sure the start and end nodes are free
-        while (World.globals.grid[stChart.x, stChart.y] == 0) { stChart.y++; }
-        while (World.globals.grid[enChart.x, enChart.y] == 0) { enChart.y++; }
+        while (stChart.y < World.globals.grid.GetUpperBound(1) && World.globals.grid[stChart.x, stChart.y] == 0) { stChart.y++; }
+        while (enChart.y < World.globals.grid.GetUpperBound(1) && World.globals.grid[enChart.x, enChart.y] == 0) { enChart.y++; }
 
         currentCourse = null;
 
@@ -473,7 +473,7 @@ public partial class BotInput : MonoBehaviour {
                             this.SelectBestWeapon(null);
                             World.globals.hud.UpdateInventory();
                             World.globals.hud.UpdateItemCount(botController.currentArrow);
-                            botController.NetworkfacingLeft = botTarget.position.x > transform.position.x ? true : false;
+                            botController.NetworkfacingLeft = botTarget.position.x < transform.position.x ? true : false;
                             TakeShot(solutionVector);
                             task = CurrentBotTask.SATISFIED;
                         }
@@ -845,12 +845,12 @@ public partial class BotInput : MonoBehaviour {
                     }
 
                     float dist = Vector3.Distance(log.transform.position, transform.position);
-                    // val is computed but never used; the list is sorted on score alone, so
-                    // lower-scored drops are tried first.
+                    // Distance per point of score: the list is sorted on it, so near and valuable
+                    // drops are tried first.
                     float val = dist / score;
 
                     TargetInfo ti = new TargetInfo();
-                    ti.score = score;
+                    ti.score = val;
                     ti.gameObject = log.gameObject;
 
                     dropChoices.Add(ti);

@@ -27,10 +27,10 @@ public class CFX_MouseOrbit : MonoBehaviour {
 	void LateUpdate ()
 	{
 		// The minimum orbit distance is 2. A positive scroll amount moves the camera closer.
+		distance -= Input.GetAxis("Mouse ScrollWheel")*2;
+
 		if (distance < 2)
 			distance = 2;
-
-		distance -= Input.GetAxis("Mouse ScrollWheel")*2;
 
 		if (target && (Input.GetMouseButton(0) || Input.GetMouseButton(1)))
 		{

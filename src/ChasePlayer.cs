@@ -72,13 +72,12 @@ public partial class ChasePlayer : MonoBehaviour {
             return false;
         }
 
-        // Walks up to the first nonzero cell; this loop has no upper bound check, so a column of
-        // zeros above the point runs past the grid.
-        while(World.globals.grid[start.x, start.y] == 0)
+        // Walks up to the first nonzero cell, stopping at the grid's top row.
+        while(start.y < World.globals.grid.GetUpperBound(1) && World.globals.grid[start.x, start.y] == 0)
         {
             start.y ++;
         }
-        while (World.globals.grid[end.x, end.y] == 0)
+        while (end.y < World.globals.grid.GetUpperBound(1) && World.globals.grid[end.x, end.y] == 0)
         {
             end.y ++;
         }

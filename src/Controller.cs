@@ -1519,16 +1519,16 @@ public partial class Controller : NetworkBehaviour
 			}
 
 			// Spread between the outer arrows is 2 degrees per extra arrow, so three arrows span 4
-			// degrees.
+			// degrees. Each arrow turns the aim itself, which is put back after the last one.
 			float angleOffset = offset * (arrows - 1);
-
+			Vector3 aim = AttackVector;
 
 			NetworkAttackVector = Quaternion.Euler(0, 0, -angleOffset / 2) * AttackVector;
 
 			for (int i = 0; i < arrows; i++)
 			{
 
-				NetworkAttackVector = Quaternion.Euler(0, 0, (i * angleOffset / 2)) * AttackVector;
+				NetworkAttackVector = Quaternion.Euler(0, 0, (i * offset - angleOffset / 2)) * aim;
 
 				GameObject spawned_arrow = Instantiate(Resources.Load(currentArrow.Prefab)) as GameObject;
 
@@ -1580,6 +1580,7 @@ public partial class Controller : NetworkBehaviour
 
 				currentArrow.Count--;
 			}
+			NetworkAttackVector = aim;
 
 			World.globals.hud.UpdateItemCount(currentArrow);
 		}
@@ -1854,10 +1855,6 @@ public partial class Controller : NetworkBehaviour
 
 				}
 			}
-
-			// Reset inside the per-player loop, so the flag clears after the first player and
-			// guards only that stretch.
-			Dropping = false;
 		}
 
 		// supplyDropRate is the number of boxes dropped per round, each at a random spawn point.
@@ -1874,6 +1871,8 @@ public partial class Controller : NetworkBehaviour
 			yield return new WaitForSeconds(2f);
 		}
 
+		// The whole sequence, respawns and supply drops, is guarded against a second start.
+		Dropping = false;
 		StartNextPlayer();
 	}
 
@@ -1891,7 +1890,8 @@ public partial class Controller : NetworkBehaviour
 
 	public void TimeUp()
 	{
-		if (World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER || isServer == true)
+		// No turn runs while the drop sequence does, so there is none to end.
+		if ((World.globals.db.rules.data.playType == DranoDex.PlayType.PASS_THE_PHONE_MULTIPLAYER || isServer == true) && Dropping == false)
 		{
 			bool incrementRound = false;
 

@@ -12,6 +12,8 @@ public class GemPickup : MonoBehaviour {
 	public Sprite[] gemTypes;
 	public int[] valueTypes;
 
+	bool pickedUp;
+
 	void Start() {
 		if(gemTypes.Length > 0 && valueTypes.Length == gemTypes.Length) {
 			int rand = Random.Range(0, gemTypes.Length);
@@ -22,7 +24,10 @@ public class GemPickup : MonoBehaviour {
 
 	public void OnTriggerEnter2D(Collider2D col) {
 		Controller c = col.gameObject.GetComponentInParent<Controller>();
-		if(c) {
+		// Picked up once only: Destroy waits for the frame's end, and a character touches with
+		// more than one collider.
+		if(c && !pickedUp) {
+			pickedUp = true;
 			// The value counts toward both this match's stats and the saved player total.
 			c.jemsCollected += Value;
 			World.globals.db.playerInfo.data.jems += Value;
@@ -34,7 +39,6 @@ public class GemPickup : MonoBehaviour {
 				Destroy(effect, 3);
 			}
 
-			// Destroying the gem at once keeps it from being counted again.
 			Destroy(gameObject);
 		}
 	}

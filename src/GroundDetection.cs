@@ -111,7 +111,7 @@ public class GroundDetection : MonoBehaviour {
 		}
 
 		// only wnable to cast if we are not already grounded
-		if(!selfColliding) {
+		if(!grounded) {
 			// I only want to raycast against 'normal' ground so strafing while rolling stairs
 			// players don't cause false positives. Sure you should check your layers instead
 			// of doing this, I know. Simple solution for now at least

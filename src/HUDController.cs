@@ -386,8 +386,8 @@ public partial class HUDController : MonoBehaviour
         {
 
             // Fires on full release only if the last recorded drag got past the dead zone. A short
-            // tap cancels the shot without firing.
-            if (singleTouchInProgress && Vector2.Distance(touchStart, touchEnd) > minTouchPullDistance)
+            // tap cancels the shot without firing, and a bot's turn never fires from a drag.
+            if (singleTouchInProgress && !player.isBot && Vector2.Distance(touchStart, touchEnd) > minTouchPullDistance)
             {
                 var directionMultiplyer = player.facingLeft ? 1 : -1;
                 player.NetworkAttackVector = Quaternion.Euler(0, 0, -directionMultiplyer * AttackAngle) * Vector3.left * AttackPower * directionMultiplyer;

@@ -57,6 +57,8 @@ public class PlayerInput : NetworkBehaviour {
         if (Input.GetKeyUp(KeyCode.F)) {
             // Mirrors the rotation of Vector3.left by facing direction.
             int NegativeOrPositive = p.facingLeft ? 1 : -1;
+            // The shot keeps the power the aim already has, such as the last drag's.
+            AttackPower = p.AttackVector.magnitude;
             p.NetworkAttackVector = Quaternion.Euler(0,0, AttackAngle * NegativeOrPositive) * Vector3.left * AttackPower;
             p.NetworkFireBow = true;
         }

@@ -107,8 +107,8 @@ public partial class RotateToVelocity : MonoBehaviour {
 		}
 
 		// Each tap or touch while in flight can trigger the tap effect, up to PlayerTapEffectCount
-		// times.
-		if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && owner.IsMyTurn))
+		// times; a held touch counts once, when it begins.
+		if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && owner.IsMyTurn))
 		{
 			if (curTouchCount < PlayerTapEffectCount)
 			{

@@ -55,6 +55,13 @@ public class StickToFirstImpact : MonoBehaviour {
 		}
 	}
 
+	// The helper object goes with this one, wherever it was parented.
+	void OnDestroy()
+	{
+		if (target != null)
+			Destroy(target);
+	}
+
 
 
 }

@@ -7,7 +7,7 @@ public class TargetInfo
 {
     /// <summary>The opponent or drop itself.</summary>
     public GameObject gameObject;
-    /// <summary>How much the bot wants it; drop choices are sorted on this.</summary>
+    /// <summary>For a drop choice, its distance per point of value; the choices are sorted on this, lowest first.</summary>
     public float score;
     /// <summary>True once the bot no longer knows where the target is.</summary>
     public bool lostTarget;

@@ -182,8 +182,8 @@ public partial class World : MonoBehaviour
 
         List<Vector3> points = new List<Vector3>();
         int wA = (int)(minW / level.texelWidth);
-        int wB = (int)(maxW / level.texelHeight);
-        int hA = (int)(minH / level.texelWidth);
+        int wB = (int)(maxW / level.texelWidth);
+        int hA = (int)(minH / level.texelHeight);
         int hB = (int)(maxH / level.texelHeight);
 
         // Scans offsets 0..19 in all four quadrants around the texel. Offset 0 adds the same cell
@@ -192,19 +192,19 @@ public partial class World : MonoBehaviour
         {
             for (int j = 0; j < 20; ++j)
             {
-                if (RectInEmptySpace(tP.x + i, tP.y + j, wA, hA, wB, hB))
+                if (RectInEmptySpace(tP.x + i, tP.y + j, wA, wB, hA, hB))
                 {
                     points.Add(ToWorldSpace(new Vector2i(tP.x + i, tP.y + j)));
                 }
-                if (RectInEmptySpace(tP.x + i, tP.y - j, wA, hA, wB, hB))
+                if (RectInEmptySpace(tP.x + i, tP.y - j, wA, wB, hA, hB))
                 {
                     points.Add(ToWorldSpace(new Vector2i(tP.x + i, tP.y - j)));
                 }
-                if (RectInEmptySpace(tP.x - i, tP.y + j, wA, hA, wB, hB))
+                if (RectInEmptySpace(tP.x - i, tP.y + j, wA, wB, hA, hB))
                 {
                     points.Add(ToWorldSpace(new Vector2i(tP.x - i, tP.y + j)));
                 }
-                if (RectInEmptySpace(tP.x - i, tP.y - j, wA, hA, wB, hB))
+                if (RectInEmptySpace(tP.x - i, tP.y - j, wA, wB, hA, hB))
                 {
                     points.Add(ToWorldSpace(new Vector2i(tP.x - i, tP.y - j)));
                 }
@@ -245,7 +245,7 @@ public partial class World : MonoBehaviour
             width = ToNextNearestPowerOfTwo(width);
         }
 
-        if (!IsPowerOfTwo(height + 36u))
+        if (!IsPowerOfTwo(height))
         {
             height = ToNextNearestPowerOfTwo(height);
         }
@@ -322,9 +322,8 @@ public partial class World : MonoBehaviour
                     continue;
                 }
 
-                // Texels with alpha above 0.5 count as solid here, while the initial build uses
-                // 0.1.
-                grid[gX, gY] = (level.ground.AlphaTex.GetPixel(gX, gY).a > 0.5f ? (byte)0 : (byte)1);
+                // Texels with alpha above 0.1 count as solid, as in the initial build.
+                grid[gX, gY] = (level.ground.AlphaTex.GetPixel(gX, gY).a > 0.1f ? (byte)0 : (byte)1);
             }
         }
     }
@@ -634,9 +633,9 @@ public partial class World : MonoBehaviour
                         // entries.
                         ins.brain = db.rules.data.botBehaviors[i];
                     }
-
-                    RegisterCharacter(controller);
                 }
+
+                RegisterCharacter(controller);
             }
         }
 

@@ -55,7 +55,7 @@ public class BotTests : GameTest
 	}
 
 	/// <summary>Scene 1 with one player and one bot, the spawn sequence done and the player's turn waiting.</summary>
-	World StartMatch()
+	World StartMatch(Action<GameLevel> changeLevel = null)
 	{
 		GameAssets.Load();
 		GameAssets.rules.data.numberOfPlayers = 1;
@@ -63,6 +63,7 @@ public class BotTests : GameTest
 		GameAssets.rules.data.level = 1;
 		SceneManager.RegisterScene(1, "Match", MatchScene.Build);
 		SceneManager.LoadNow(1);
+		changeLevel?.Invoke(World.globals.levels[0]);
 		Host.Run(7f);
 		return World.globals;
 	}
@@ -105,6 +106,32 @@ public class BotTests : GameTest
 		Assert.Same(player, world.currentPlayer);
 		Assert.False(bot.IsMyTurn);
 		Assert.True(world.hud.PlayerReady.gameObject.activeSelf);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheGridIsAPowerOfTwoHighAndCoursesChartBesideGroundThatReachesItsTop()
+	{
+		World world = StartMatch(level => level.ground.AlphaTex = new Texture2D(128, 988));
+		Assert.Equal((128, 1024), (world.grid.GetLength(0), world.grid.GetLength(1)));
+
+		// Ground from the bottom to the top edge where the player and the bot stand: the swarm and the bot plan from and to there.
+		world = StartMatch(level =>
+		{
+			foreach (int x in new[] { 32, 104 })
+				for (int y = 0; y < 64; y++) level.ground.AlphaTex.SetPixel(x, y, Color.white);
+		});
+		Controller player = world.allPlayers[0], bot = world.allPlayers[1];
+		player.transform.position = new Vector3(-16, -6, 0);
+		bot.transform.position = new Vector3(20, -6, 0);
+		foreach (ArrowInfo a in bot.myArrows) a.Count = 0; // nothing to shoot: it goes looking for supplies
+		ArrowInfo bees = GameAssets.arrows.data.First(a => a.type == "BeeHiveArrow");
+		UnityEngine.Object.Instantiate(((GameObject)Resources.Load(bees.Prefab)).GetComponent<RotateToVelocity>().ImpactEffect, new Vector3(2, -6, 0), Quaternion.identity);
+		world.hud.PlayerReadyDone();
+		Host.Run(2f);
+		world.hud.ForfeitRemainingTurn();
+		Host.Run(8f);
+		Assert.True(bot.IsMyTurn);
 		NoExceptions();
 	}
 

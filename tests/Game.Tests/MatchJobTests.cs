@@ -122,6 +122,13 @@ public class MatchJobTests : TypedGameTest
 		Assert.False(Archer.IsMyTurn);
 		Assert.Same(Hunter, W.currentPlayer);
 		Assert.Equal("Hunter", TextOf("ReadyPlayerName"));
+
+		// On a bot's turn, a press and release on the bot fires nothing.
+		Type("click ReadyButton", "click ForfeitButton", "wait 3");
+		Assert.True(Bot.IsMyTurn);
+		int quiver = Bot.currentArrow.Count;
+		Type($"mouse {Bot.transform.position.x} -5 down", $"mouse {Bot.transform.position.x} -5 up", "wait 0.1");
+		Assert.Equal((quiver, false), (Bot.currentArrow.Count, Bot.FireBow));
 	}
 
 	// Job 11
@@ -175,6 +182,8 @@ public class MatchJobTests : TypedGameTest
 		Assert.Equal((10f, CharacterStates.Frozen), Shot("Ice Arrow"));
 		Shot("Teleport Arrow");
 		Assert.InRange(Archer.transform.position.x, Hunter.transform.position.x - 1.5f, Hunter.transform.position.x + 1.5f);
+		// The teleport lands where one unit each side and three up are open: at the step's foot, off its wall.
+		Assert.Equal(new Vector3(5, -6, 0), W.EnsurePointInEmptySpace(new Vector3(5.6f, -6, 0), -1, 1, 0, 3));
 	}
 
 	// Job 12
@@ -215,7 +224,11 @@ public class MatchJobTests : TypedGameTest
 		Place(Archer, -12);
 		Equip("Arrows", "StandardArrow");
 		Equip("Items", "MultiArrow");
-		Fire("Standard Arrow", -30, 0);
+		Fire("Standard Arrow", -30, 0, 0.04f);
+		float[] angles = Live<RotateToVelocity>().Select(r => Vector3.Angle(Vector3.up, r.transform.up)).OrderBy(a => a).ToArray();
+		Assert.All(new[] { angles[1] - angles[0], angles[2] - angles[1] }, step => Assert.InRange(step, 1.9f, 2.1f)); // 2 degrees apart
+		Assert.Equal(new Vector3(-30, 0, 0), Archer.AttackVector); // the aim is put back
+		Type("wait 1");
 		Assert.Equal((17, 1, 70f), (Archer.currentArrow.Count, Count("Multi-Arrow"), Hunter.health)); // three arrows hit
 
 		Place(Hunter, 2);
@@ -249,6 +262,10 @@ public class MatchJobTests : TypedGameTest
 		Type("wait 0.2");
 		Assert.Equal((5L, jems + 5, 2), (Archer.jemsCollected, W.db.playerInfo.data.jems, W.level.GemsRemaining));
 		Assert.True(gem == null);
+		gem = Live<GemPickup>().First();
+		gem.OnTriggerEnter2D(Archer.bodyCollider); // body and head enter in the same physics step: it counts once
+		gem.OnTriggerEnter2D(Archer.headCollider);
+		Assert.Equal((jems + 10, 1), (W.db.playerInfo.data.jems, W.level.GemsRemaining));
 
 		Place(Archer, -23);
 		Bot.livesRemaining = 0;
@@ -363,9 +380,9 @@ public class MatchJobTests : TypedGameTest
 	{
 		GameAssets.rules.data.numberOfBots = 0;
 		Begin();
-		Type("send Hunter health 0", "wait 0.1", "click ForfeitButton", "wait 3.5");
+		Type("send Hunter health 0", "wait 0.1", "click ForfeitButton", "wait 0.5", "send Archer TimeUp", "wait 3"); // the timer ends the turn again mid-sequence
 		Assert.False(Hunter.Dead);
-		Assert.Equal((100f, 0), (Hunter.health, Hunter.livesRemaining));
+		Assert.Equal((100f, 0), (Hunter.health, Hunter.livesRemaining)); // respawned once
 		Assert.Contains(W.level.SpawnPoints, p => Mathf.Abs(p.position.x - Hunter.transform.position.x) < 0.01f);
 		Type("wait 3", "send Hunter health 0", "wait 6"); // dies before its turn, which ends, and the next round passes it by
 		Assert.True(Hunter.Dead);

@@ -31,6 +31,13 @@ public class NetworkMatchTests : TypedGameTest
 		Type("click ReadyButton", "wait 1");
 		Assert.True(world.allPlayers[0].IsMyTurn && world.hud.GameStarted && !world.hud.PlayerReady.gameObject.activeSelf);
 		Assert.True(world.allPlayers[0].GetComponent<PlayerInput>().enabled);
+		// A drag shot, then a shot with the keys at the same power.
+		Controller first = world.allPlayers[0];
+		float x = first.transform.position.x, y = first.transform.position.y + 1;
+		Type($"mouse {x} {y} down", $"mouse {x + 3} {y - 1.5f} drag", $"mouse {x + 3} {y - 1.5f} up", "wait 2");
+		float power = first.AttackVector.magnitude;
+		Type("key f down", "wait 0.2", "key f up", "wait 0.1");
+		Assert.Equal(power, first.AttackVector.magnitude, 3);
 
 		Type("click ForfeitButton", "wait 6");
 		Assert.Same(world.allPlayers[1], world.currentPlayer);
