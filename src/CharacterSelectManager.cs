@@ -1,5 +1,6 @@
 using DranoDex;
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -276,7 +277,7 @@ public class CharacterSelectManager : MonoBehaviour
 				return;
 			}
 			this.game.characters.data[this.curOption].charName = this.newNameText.text;
-			this.game.characters.data[this.curOption].modified = DateTime.Now.ToString();
+			this.game.characters.data[this.curOption].modified = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 		}
 		else if (this.game.rules.data.numberOfBots > 0)
 		{
@@ -285,7 +286,7 @@ public class CharacterSelectManager : MonoBehaviour
 				return;
 			}
 			this.game.bots.botAppearance[this.curOption].charName = this.newNameText.text;
-			this.game.bots.botAppearance[this.curOption].modified = DateTime.Now.ToString();
+			this.game.bots.botAppearance[this.curOption].modified = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 		}
 		// The name is copied into the outfit first because CommitCurrentOutfit replaces the stored
 		// entry with outfit.GetSavedCharacter(). Without this step, the old name would be written
@@ -463,7 +464,7 @@ public class CharacterSelectManager : MonoBehaviour
 	{
 		SavedCharacter savedCharacter = new SavedCharacter();
 		savedCharacter.charName = "New Character";
-		savedCharacter.modified = DateTime.Now.ToString();
+		savedCharacter.modified = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 		// There are 14 slots, read back by index as OutfitLocation values in RefreshOutfit. A 0
 		// entry is stored like any other id.
 		savedCharacter.OutfitIds = new int[14];

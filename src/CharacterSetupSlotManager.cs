@@ -93,7 +93,7 @@ public class CharacterSetupSlotManager : MonoBehaviour
 			if (!itemInfo.Locked || (StartScreenGlobals.globals.designingBots)) {
 				var info = (OutfitElement)itemInfo;
 				outfit.SetOutfitElement(info.characterLocation, info.ID);
-				outfit.GetSavedCharacter().modified = System.DateTime.Now.ToString();
+				outfit.GetSavedCharacter().modified = System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 		}
 	}

@@ -86,7 +86,7 @@ namespace DranoDex {
 		public void LoadData(){
 			if (File.Exists(Application.persistentDataPath + "/savedarrowinfo.dat")) {
 				BinaryFormatter bf = new BinaryFormatter();
-				FileStream file = File.Open(Application.persistentDataPath + "/savedarrowinfo.dat", FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/savedarrowinfo.dat", FileMode.Open);
 
 
 				SavedArrowInfo storage = (SavedArrowInfo)bf.Deserialize(file);

@@ -38,7 +38,7 @@ namespace DranoDex {
 				string p = Application.persistentDataPath;
 				Debug.Log (p);
 				BinaryFormatter bf = new BinaryFormatter();
-				FileStream file = File.Open(Application.persistentDataPath + "/savedbots.dat", FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/savedbots.dat", FileMode.Open);
 
 				if (file != null) {
 					SavedBotsElements storage = (SavedBotsElements)bf.Deserialize(file);

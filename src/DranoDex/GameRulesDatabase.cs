@@ -38,8 +38,9 @@ namespace DranoDex {
 			storage.data.teamSize = data.teamSize;
 			storage.data.numberOfRounds = data.numberOfRounds;
 			storage.data.supplyDropRate = data.supplyDropRate;
-			storage.data.players = new SavedCharacterElement[data.numberOfPlayers];
-			storage.data.bots = new SavedCharacterElement[data.numberOfBots];
+			storage.data.players = new SavedCharacterElement[data.players.Length];
+			storage.data.bots = new SavedCharacterElement[data.bots.Length];
+			storage.data.botBehaviors = data.botBehaviors;
 			storage.data.numberOfLives = data.numberOfLives;
 			for(int i = 0; i < data.players.Length; i++){
 				storage.data.players [i] = new SavedCharacterElement (data.players [i]);
@@ -59,7 +60,7 @@ namespace DranoDex {
 			Debug.Log (Application.persistentDataPath);
 			if (File.Exists(Application.persistentDataPath + "/gamerulesinfo.dat")) {
 				BinaryFormatter bf = new BinaryFormatter();
-				FileStream file = File.Open(Application.persistentDataPath + "/gamerulesinfo.dat", FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/gamerulesinfo.dat", FileMode.Open);
 
 
 				GameRulesInfo storage = (GameRulesInfo)bf.Deserialize(file);

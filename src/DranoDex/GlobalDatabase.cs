@@ -43,9 +43,10 @@ namespace DranoDex {
         }
 		public UIItem GetByID(int ID){
 			if(!dataLoaded){
-				items.SaveData ();
-				arrows.SaveData ();
-				outfits.SaveData ();
+				items.LoadData ();
+				arrows.LoadData ();
+				outfits.LoadData ();
+				dataLoaded = true;
 			}
 			UIItem item = null;
 			item = items.GetByID (ID);

@@ -113,7 +113,7 @@ public class ItemDatabase : ScriptableObject
         if (File.Exists(Application.persistentDataPath + "/savediteminfo.dat"))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(Application.persistentDataPath + "/savediteminfo.dat", FileMode.Open);
+            using FileStream stream = File.Open(Application.persistentDataPath + "/savediteminfo.dat", FileMode.Open);
 
             SavedItemInfo tmp = (SavedItemInfo)formatter.Deserialize(stream);
             data = tmp.data;
@@ -273,7 +273,7 @@ public class OutfitDatabase : ScriptableObject
         if (File.Exists(Application.persistentDataPath + "/savedoutfitinfo.dat"))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(Application.persistentDataPath + "/savedoutfitinfo.dat", FileMode.Open);
+            using FileStream stream = File.Open(Application.persistentDataPath + "/savedoutfitinfo.dat", FileMode.Open);
             SavedOutfitElement tmp = (SavedOutfitElement)formatter.Deserialize(stream);
             data = tmp.data;
             stream.Close();
@@ -360,7 +360,7 @@ public class PlayerInfoDatabase : ScriptableObject
         if (File.Exists(Application.persistentDataPath + "/savedplayerinfo.dat"))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(Application.persistentDataPath + "/savedplayerinfo.dat", FileMode.Open);
+            using FileStream stream = File.Open(Application.persistentDataPath + "/savedplayerinfo.dat", FileMode.Open);
 
             data = (PlayerInfo)formatter.Deserialize(stream);
 

@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Globalization;
 
 namespace DranoDex
 {
@@ -21,7 +22,7 @@ public class SavedCharacter
     public SavedCharacter()
     {
         uniqueId = Guid.NewGuid().ToString();
-        modified = DateTime.Now.ToString();
+        modified = DateTime.Now.ToString(CultureInfo.InvariantCulture);
         charName = "No-Name";
         hairColor = new Color(170f / 255f, 100f / 255f, 35f / 255f, 255f / 255f);
         skinColor = new Color(225f / 255f, 190f / 255f, 136f / 255f, 255f / 255f);
@@ -113,7 +114,7 @@ public class SavedCharacterDatabase : ScriptableObject
 
                     if (existing==null
                         || string.IsNullOrEmpty(existing.modified)
-                        || DateTime.Parse(existing.modified) < DateTime.Parse(storedChar.modified))
+                        || DateTime.Parse(existing.modified, CultureInfo.InvariantCulture) < DateTime.Parse(storedChar.modified, CultureInfo.InvariantCulture))
                     {
                         if(existing!=null)
                         {
@@ -158,7 +159,7 @@ public class SavedCharacterDatabase : ScriptableObject
         if (File.Exists(Application.persistentDataPath + "/savedcharacters.dat"))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(Application.persistentDataPath + "/savedcharacters.dat", FileMode.Open);
+            using FileStream stream = File.Open(Application.persistentDataPath + "/savedcharacters.dat", FileMode.Open);
             if (stream != null)
             {
                 SavedCharactersInfo info = (SavedCharactersInfo)formatter.Deserialize(stream);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using DranoDex;
 using UnityEngine;
 using Xunit;
@@ -13,6 +14,9 @@ public class DatabaseTests : GameTest
 		rules.data.gameType = GameType.TEAM_DEATHMATCH;
 		rules.data.numberOfPlayers = 1;
 		rules.data.players = new[] { new SavedCharacter { charName = "Robin" } };
+		rules.data.numberOfBots = 1;
+		rules.data.bots = new[] { new SavedCharacter { charName = "Rookie Bot", isBot = true } };
+		rules.data.botBehaviors = new[] { new BotBehavior { description = "Rookie" } };
 		rules.data.numberOfLives = 3;
 		rules.data.level = 2;
 		rules.SaveData();
@@ -52,6 +56,8 @@ public class DatabaseTests : GameTest
 		Assert.Equal(3, rules2.data.numberOfLives);
 		Assert.Equal(2, rules2.data.level);
 		Assert.Equal("Robin", rules2.data.players[0].charName);
+		Assert.Equal("Rookie Bot", rules2.data.bots[0].charName);
+		Assert.Equal("Rookie", rules2.data.botBehaviors[0].description);
 
 		var arrows2 = Db<ArrowDatabase>(); arrows2.LoadData();
 		Assert.Equal(("Fire", 30, "Arrows/Fire"), (arrows2.data[0].Name, arrows2.data[0].Damage, arrows2.data[0].Prefab));
@@ -76,5 +82,38 @@ public class DatabaseTests : GameTest
 
 		var offers2 = Db<InAppPurchaseDatabase>(); offers2.LoadData();
 		Assert.Equal(50, offers2.data[0].jemPrice);
+	}
+
+	[Fact]
+	public void ALookupBeforeTheGlobalLoadReadsTheSavedItemsAndKeepsThem()
+	{
+		var items = Db<ItemDatabase>();
+		items.data = new[] { new ItemInfo { ID = 9005, Name = "Disguise", Count = 7 } };
+		items.SaveData();
+		var db = new GameObject("GlobalDatabase").AddComponent<GlobalDatabase>();
+		db.items = Db<ItemDatabase>(); db.arrows = Db<ArrowDatabase>(); db.outfits = Db<OutfitDatabase>();
+		db.items.data = new[] { new ItemInfo { ID = 9005, Name = "Disguise", Count = 1 } };
+
+		Assert.Equal(7, ((ItemInfo)db.GetByID(9005)).Count);
+		var items2 = Db<ItemDatabase>(); items2.LoadData();
+		Assert.Equal(7, items2.data[0].Count);
+	}
+
+	[Fact]
+	public void MergeKeepsTheNewerCharacterWhicheverCultureWroteItsTime()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		SavedCharacter stored;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH"); // saved earlier on a device set to Thai
+			stored = new SavedCharacter { charName = "Older" };
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+		var characters = Db<SavedCharacterDatabase>();
+		characters.data = new[] { new SavedCharacter { uniqueId = stored.uniqueId, charName = "Newer" } };
+
+		characters.SetSavedCharacterInfo(new SavedCharactersInfo { data = new[] { new SavedCharacterElement(stored) } }, false, true);
+		Assert.Equal("Newer", Assert.Single(characters.data).charName);
 	}
 }
