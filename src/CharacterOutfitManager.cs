@@ -258,7 +258,7 @@ public class CharacterOutfitManager : MonoBehaviour
     /// </summary>
     public virtual string GetName()
     {
-        if (outfit != null)
+        if (outfit != null && outfitN == null)
         {
             return outfit.charName;
         }
@@ -273,7 +273,7 @@ public class CharacterOutfitManager : MonoBehaviour
 
     public virtual Color GetEyeColor()
     {
-        if (outfit != null)
+        if (outfit != null && outfitN == null)
         {
             return outfit.eyeColor;
         }
@@ -288,7 +288,7 @@ public class CharacterOutfitManager : MonoBehaviour
 
     public virtual Color GetSkinColor()
     {
-        if (outfit != null)
+        if (outfit != null && outfitN == null)
         {
             return outfit.skinColor;
         }
@@ -303,7 +303,7 @@ public class CharacterOutfitManager : MonoBehaviour
 
     public virtual Color GetHairColor()
     {
-        if (outfit != null)
+        if (outfit != null && outfitN == null)
         {
             return outfit.hairColor;
         }
@@ -468,7 +468,7 @@ public class CharacterOutfitManager : MonoBehaviour
     /// </summary>
     void UpdateCharacter()
     {
-        bool shouldUpdateAnything = false;
+        bool shouldUpdateAnything = forceFirstRefresh;
         if (lastData.hairColor != GetHairColor() ||
             lastData.skinColor != GetSkinColor() ||
             lastData.eyeColor != GetEyeColor())
@@ -571,6 +571,13 @@ public class CharacterOutfitManager : MonoBehaviour
                         //Sprites are loaded from /Resources folder
                         //1.) Check ID and get the Outfit Element from database
                         //2.) call Resources.Load(ELEMENT.textureName) and feed it into the spriteRenderer.
+
+                        // The helmet mask is cleared here and set again below only for a helmet
+                        // that is found, so an empty slot leaves no mask behind.
+                        if (i == 4)
+                        {
+                            parts.HelmetMask.sprite = null;
+                        }
 
                         if (GetOutfitElement((OutfitLocation)i) < 0)
                         {

@@ -332,11 +332,11 @@ public class CharacterSelectManager : MonoBehaviour
 		{
 			if (this.curPlayer < this.game.rules.data.numberOfPlayers)
 			{
-				// The selected entry is stored before SaveCurrent replaces it in characters.data
-				// with the outfit's current state.
+				// SaveCurrent first replaces the selected entry in characters.data with the outfit's
+				// current state, so the player slot receives the edits.
+				this.SaveCurrent();
 				this.game.rules.data.players[this.curPlayer] = this.game.characters.data[this.curOption];
 				this.game.characters.data[this.curOption].teamName = this.TeamNames[this.curTeamName];
-				this.SaveCurrent();
 				this.game.SaveData();
 				this.curPlayer++;
 				if (this.curPlayer >= this.game.rules.data.numberOfPlayers && this.curBot >= this.game.rules.data.numberOfBots)
@@ -353,11 +353,12 @@ public class CharacterSelectManager : MonoBehaviour
 			else if (this.curBot < this.game.rules.data.numberOfBots)
 			{
 				// The appearance and the behavior are taken from the same index, so the two bot
-				// lists must stay the same length.
+				// lists must stay the same length. SaveCurrent first stores the outfit's edits in
+				// the appearance that the bot slot receives.
+				this.SaveCurrent();
 				this.game.rules.data.bots[this.curBot] = this.game.bots.botAppearance[this.curOption];
 				this.game.rules.data.botBehaviors[this.curBot] = this.game.bots.botBehaviors[this.curOption];
 				this.game.bots.botAppearance[this.curOption].teamName = this.TeamNames[this.curTeamName];
-				this.SaveCurrent();
 				this.game.SaveData();
 				this.curBot++;
 				if (this.curPlayer >= this.game.rules.data.numberOfPlayers && this.curBot >= this.game.rules.data.numberOfBots)

@@ -61,6 +61,8 @@ public class CharacterSetupSlotManager : MonoBehaviour
             lockedState = itemInfo.Locked;
             lockIcon.SetActive(itemInfo.Locked);
         }
+        else
+            lockIcon.SetActive(false);
     }
 
 	/// <summary>
@@ -74,6 +76,9 @@ public class CharacterSetupSlotManager : MonoBehaviour
 			// Used to state the lock icon if we are in the prospector menu
 			if (StartScreenGlobals.globals.designingBots){
 				lockIcon.SetActive(false);
+				// lockedState follows the hidden icon, so a locked item shows its icon again once
+				// bot design is left.
+				lockedState = false;
 			} else {
 				if (lockedState != itemInfo.Locked){
 					lockIcon.SetActive(itemInfo.Locked);

@@ -39,22 +39,22 @@ public class GameSettingsManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(lastPlayers != numPlayers.text) {
-			// int.Parse throws on empty or non-numeric text, so these fields must only ever hold
-			// whole numbers.
-			db.data.numberOfPlayers = int.Parse(numPlayers.text);
+		if(lastPlayers != numPlayers.text && int.TryParse(numPlayers.text, out int players)) {
+			// Text that is not a whole number (a field cleared or mistyped while editing) writes
+			// nothing, so the rule keeps its value until a number is typed.
+			db.data.numberOfPlayers = players;
 		}
-		if(lastBots != numBots.text) {
-			db.data.numberOfBots = int.Parse(numBots.text);
+		if(lastBots != numBots.text && int.TryParse(numBots.text, out int bots)) {
+			db.data.numberOfBots = bots;
 		}
-		if(lastRounds != numRounds.text) {
-			db.data.numberOfRounds = int.Parse(numRounds.text);
+		if(lastRounds != numRounds.text && int.TryParse(numRounds.text, out int rounds)) {
+			db.data.numberOfRounds = rounds;
 		}
-		if(lastDropRate != dropRate.text) {
-			db.data.supplyDropRate = int.Parse(dropRate.text);
+		if(lastDropRate != dropRate.text && int.TryParse(dropRate.text, out int rate)) {
+			db.data.supplyDropRate = rate;
 		}
-		if(lastLives != numLives.text) {
-			db.data.numberOfLives = int.Parse(numLives.text);
+		if(lastLives != numLives.text && int.TryParse(numLives.text, out int lives)) {
+			db.data.numberOfLives = lives;
 		}
 
 		// Snapshots refresh every frame, so each edit is written to the database only once.

@@ -84,7 +84,7 @@ public class StartScreenManager : MonoBehaviour
                 {
                         StoreButton.SetActive(true);
                         LogoutButton.SetActive(true);
-                        LoginButton.SetActive(true);
+                        LoginButton.SetActive(false);
                 }
                 else
                 {

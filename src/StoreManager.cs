@@ -72,6 +72,7 @@ public class StoreManager : MonoBehaviour
             itm.SetOffer(offer);
 
             VideoAddButton videohandler = itm.VideoButton.GetComponent<VideoAddButton>();
+            videohandler.adWatchedCallback = BuyWithVideo;
             videohandler.Reward = offer;
 
             IAPButton cashBtn = itm.CashButton.GetComponent<IAPButton>();
@@ -126,7 +127,7 @@ public class StoreManager : MonoBehaviour
     public void ShowUnlcoks(List<ItemUnlock> unlocks, int gems)
     {
         // Get Rid of Any Existing Unlocks
-        LootManager[] olds = pageContainer.GetComponentsInChildren<LootManager>();
+        LootManager[] olds = pageContainer.GetComponentsInChildren<LootManager>(true);
         foreach (LootManager old in olds)
         {
             Destroy(old.gameObject);
@@ -322,7 +323,7 @@ public class StoreManager : MonoBehaviour
             if (roll < itm.arrowChance)
             {
                 // Select and Arrow or Item
-                float itemRatio = (float)StartScreenGlobals.globals.manager.db.items.data.Length/(float)StartScreenGlobals.globals.manager.db.arrows.data.Length;
+                float itemRatio = (float)StartScreenGlobals.globals.manager.db.items.data.Length/(float)(StartScreenGlobals.globals.manager.db.items.data.Length + StartScreenGlobals.globals.manager.db.arrows.data.Length);
                 if (Random.Range(0, 1.0f) < itemRatio)
                 {
                     // Pick an Item

@@ -82,7 +82,7 @@ public class StartScreenJobTests : TypedGameTest
 
 		Type("click GameSettingsBackButton", "click TeamDeathmatchButton", "click Level3Button");
 		Assert.True(Shown("NumTeams") && Shown("TeamSize"));
-		Type("text NumPlayers 3", "text NumBots 2", "text NumRounds 5", "text DropRate 4", "text NumLives 2", "click StartGameButton");
+		Type("text NumPlayers ", "text NumPlayers x", "text NumPlayers 3", "text NumBots 2", "text NumRounds 5", "text DropRate 4", "text NumLives 2", "click StartGameButton");
 		Assert.Equal((GameType.TEAM_DEATHMATCH, 3, 3, 2, 5, 4, 2),
 			(Rules.gameType, Rules.level, Rules.numberOfPlayers, Rules.numberOfBots, Rules.numberOfRounds, Rules.supplyDropRate, Rules.numberOfLives));
 		Assert.True(Shown("CharacterSelectWindow"));
@@ -138,6 +138,7 @@ public class StartScreenJobTests : TypedGameTest
 
 		Type("click DoneButton");
 		Assert.Equal(("Robin", "Blue"), (Rules.players[0].charName, Rules.players[0].teamName));
+		Assert.Equal(new Color32(200, 40, 30, 255), (Color32)Rules.players[0].hairColor); // the edits, though not saved before Done
 		Assert.Equal("Player 2 of 2", TextOf("PlayerSelectText"));
 
 		Restart();
@@ -155,9 +156,11 @@ public class StartScreenJobTests : TypedGameTest
 	public void DeletingCharactersShiftsTheRestAndTheLastOneLeavesADefault()
 	{
 		ToCharacterSelect("Deathmatch", 1, 0);
-		Type("click NewCharacterButton", "click RenameButton", "text NewNameInput Robin", "click RenameDoneButton",
+		Type("click HelmetGrid/slot1", "click NewCharacterButton", "click RenameButton", "text NewNameInput Robin", "click RenameDoneButton",
 			"click NewCharacterButton", "click RenameButton", "text NewNameInput Marian", "click RenameDoneButton", "click PrevCharacterButton");
 		Assert.Equal("Robin", TextOf("CharacterName"));
+		CharacterParts parts = Object.FindObjectOfType<CharacterOutfitManager>().parts;
+		Assert.False(parts.Helmet.enabled || parts.HelmetMask.sprite != null); // Archer's helmet is gone with its mask
 		Type("click DeleteCharacterButton");
 		Assert.Equal(new[] { "Archer", "Marian" }, Db.characters.data.Select(c => c.charName));
 		Assert.Equal("Marian", TextOf("CharacterName"));
@@ -173,22 +176,28 @@ public class StartScreenJobTests : TypedGameTest
 	public void BotsAreSetUpAfterThePlayersAndDoneOnTheLastSlotLoadsTheMatch()
 	{
 		ToCharacterSelect("Deathmatch", 1, 2);
+		GameObject lockIcon = Find("HelmetGrid").GetComponentsInChildren<CharacterSetupSlotManager>().First(s => s.ItemLocked()).lockIcon;
+		Assert.True(lockIcon.activeSelf);
 		Type("click DoneButton");
 		Assert.Equal("Bot 1 of 2", TextOf("PlayerSelectText"));
 		Assert.True(Shown("BotInfoWindow") && StartScreenGlobals.globals.designingBots);
+		Assert.False(lockIcon.activeSelf);
 		Assert.False(Shown("PlayerOptions"));
 		Type("click NextCharacterButton");
 		Assert.Equal("Frost Bot", TextOf("CharacterName"));
 		Assert.Equal(Db.bots.botBehaviors[1].description, TextOf("BotDescription"));
-		Type("click DoneButton", "click PrevCharacterButton");
+		Type("click HairColorButton", "click ColorRed", "click ColorPickerCloseButton", "click DoneButton", "click PrevCharacterButton");
 		Assert.Equal("Bot 2 of 2", TextOf("PlayerSelectText"));
 		Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+		Type("send StartScreenGlobals designingBots false"); // out of bot design, the lock icons show again
+		Assert.True(lockIcon.activeSelf);
 
 		GameRules rules = Rules;
 		Program.Execute("click DoneButton"); // scene 1 is another job's: only its loading is checked here
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 		Assert.Equal("Archer", Assert.Single(rules.players).charName);
 		Assert.Equal(new[] { "Frost Bot", "Rookie Bot" }, rules.bots.Select(b => b.charName));
+		Assert.Equal(new Color32(200, 40, 30, 255), (Color32)rules.bots[0].hairColor); // the edit, though not saved before Done
 		Assert.Equal(new[] { GameAssets.bots.botBehaviors[1].description, GameAssets.bots.botBehaviors[0].description },
 			rules.botBehaviors.Select(b => b.description));
 	}
@@ -256,6 +265,7 @@ public class StartScreenJobTests : TypedGameTest
 	[Fact]
 	public void CashIsNeverPaidButACompletedPurchaseAndAWatchedVideoGrantTheirOffers()
 	{
+		GameAssets.purchases.data[1].videoPurchase = true; // the Arrow Pack: a video offer that is not the first
 		OpenStore();
 		Type("click " + OfferButton("Bag of Gems", "CashButton"), "click " + OfferButton("Mystery Chest", "CashButton"));
 		Assert.False(Shown("UnlocksWindow"));
@@ -271,6 +281,23 @@ public class StartScreenJobTests : TypedGameTest
 		Type("click " + OfferButton("Free Chest", "VideoButton"));
 		Assert.True(Shown("UnlocksWindow"));
 		Assert.StartsWith("You found", TextOf("LootTitle"));
+		Type("click TradeInButton", "click " + OfferButton("Arrow Pack", "VideoButton"));
+		Assert.Equal("1/2", TextOf("PageText"));
+	}
+
+	[Fact]
+	public void ArrowPacksFindItemsAndArrowsInProportionToTheirCounts()
+	{
+		OpenStore();
+		Player.jems = 100000;
+		int items = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			Type("click " + OfferButton("Arrow Pack", "DiamondButton"));
+			items += Find("UnlockPages").GetComponentsInChildren<LootManager>(true).Count(p => Named(p.titleText.text.Replace("You found the ", "").TrimEnd('!')) is ItemInfo);
+		}
+		int expected = 120 * Db.items.data.Length / (Db.items.data.Length + Db.arrows.data.Length); // of 120 finds
+		Assert.InRange(items, expected - 10, expected + 10);
 	}
 
 	[Fact]
