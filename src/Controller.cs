@@ -1523,8 +1523,6 @@ public partial class Controller : NetworkBehaviour
 			float angleOffset = offset * (arrows - 1);
 			Vector3 aim = AttackVector;
 
-			NetworkAttackVector = Quaternion.Euler(0, 0, -angleOffset / 2) * AttackVector;
-
 			for (int i = 0; i < arrows; i++)
 			{
 
