@@ -45,29 +45,29 @@ namespace DranoDex {
 		public void SetSavedArrowInfo(SavedArrowInfo storage, bool merge = false){ if (storage != null) {
 				if (merge) {
 					List<ArrowInfo> unadded = new List<ArrowInfo> ();
-					foreach (ArrowInfo c in data) {
+					foreach (ArrowInfo arrow in data) {
 						bool exists = false;
-						foreach (ArrowInfo storageC in storage.data) {
-							if (c.ID == storageC.ID) {
+						foreach (ArrowInfo storedArrow in storage.data) {
+							if (arrow.ID == storedArrow.ID) {
 								exists = true;
 							}
 						}
 						if (!exists) {
-							unadded.Add (c);
+							unadded.Add (arrow);
 						}
 					}
 
-					ArrowInfo[] newChars = new ArrowInfo[storage.data.Length + unadded.Count];
-					int id = 0;
-					foreach (ArrowInfo c in storage.data) {
-						newChars [id] = c;
-						id++;
+					ArrowInfo[] newArrows = new ArrowInfo[storage.data.Length + unadded.Count];
+					int index = 0;
+					foreach (ArrowInfo arrow in storage.data) {
+						newArrows [index] = arrow;
+						index++;
 					}
-					foreach (ArrowInfo c in unadded) {
-						newChars [id] = c;
-						id++;
+					foreach (ArrowInfo arrow in unadded) {
+						newArrows [index] = arrow;
+						index++;
 					}
-					data = newChars;
+					data = newArrows;
 				} else {
 					data = storage.data;
 				}
