@@ -24,10 +24,10 @@ public class ItemDatabase : ScriptableObject
                 {
                     bool add = false;
                     //go through incoming itemies
-                    foreach (ItemInfo item3 in ItemInfoDb.data)
+                    foreach (ItemInfo incomingItem in ItemInfoDb.data)
                     {
                         //does this item exist in the incoming items
-                        if (item.ID == item3.ID)
+                        if (item.ID == incomingItem.ID)
                         {
                             add = true;
                         }
