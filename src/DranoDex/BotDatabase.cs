@@ -35,8 +35,7 @@ namespace DranoDex {
 	
 		public void LoadData(){
 			if (File.Exists(Application.persistentDataPath + "/savedbots.dat")) {
-				string p = Application.persistentDataPath;
-				Debug.Log (p);
+				Debug.Log (Application.persistentDataPath);
 				BinaryFormatter bf = new BinaryFormatter();
 				using FileStream file = File.Open(Application.persistentDataPath + "/savedbots.dat", FileMode.Open);
 
@@ -53,7 +52,7 @@ namespace DranoDex {
 
 		}
 
-		public void SetSavedBotInfo(SavedBotsElements storage, bool flag){
+		public void SetSavedBotInfo(SavedBotsElements storage, bool merge){
 			if (storage == null || storage.outfits.Length < 1 || storage.behaviors.Length < 1) {
 				return;
 			}
