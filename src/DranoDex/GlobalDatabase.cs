@@ -48,8 +48,7 @@ namespace DranoDex {
 				outfits.LoadData ();
 				dataLoaded = true;
 			}
-			UIItem item = null;
-			item = items.GetByID (ID);
+			UIItem item = items.GetByID (ID);
 			if (item == null) {
 				item = arrows.GetByID (ID);
 			}
