@@ -28,7 +28,7 @@ public class SavedCharacter
         skinColor = new Color(225f / 255f, 190f / 255f, 136f / 255f, 255f / 255f);
         eyeColor = new Color(0f, 0f, 255f / 255f, 255f / 255f);
         isBot = false;
-        OutfitIds = new int[14];
+        OutfitIds = new int[(int)OutfitLocation.COUNT];
     }
     public SavedCharacter(SavedCharacterElement element)
     {
