@@ -61,10 +61,10 @@ public class CFX_MouseOrbit : MonoBehaviour {
 			y = ClampAngle(y, yMinLimit, yMaxLimit);
 			
 			Quaternion rotation = Quaternion.Euler(y, x, 0);
-			Vector3 position1 = rotation * new Vector3(0.0f, 0.0f, -distance) + target.transform.position;
+			Vector3 cameraPosition = rotation * new Vector3(0.0f, 0.0f, -distance) + target.transform.position;
 			
 			transform.rotation = rotation;
-			transform.position = position1;
+			transform.position = cameraPosition;
 		}
 		else
 		{
@@ -79,10 +79,10 @@ public class CFX_MouseOrbit : MonoBehaviour {
 			prevDistance = distance;
 		
 			Quaternion rotation = Quaternion.Euler(y, x, 0);
-			Vector3 position1 = rotation * new Vector3(0.0f, 0.0f, -distance) + target.transform.position;
+			Vector3 cameraPosition = rotation * new Vector3(0.0f, 0.0f, -distance) + target.transform.position;
 			
 			transform.rotation = rotation;
-			transform.position = position1;
+			transform.position = cameraPosition;
 		}
 	}
 	
