@@ -14,8 +14,8 @@ namespace Ferr{
 		/// colors of the mesh being replaced.
 		/// </summary>
 		public void Restore(bool aMaintainColors=true){
-			var mesh = GetComponent<MeshFilter>();
-			if(mesh == null){
+			var filter = GetComponent<MeshFilter>();
+			if(filter == null){
 				Debug.LogError("No mesh filter to restore to!", gameObject);
 				return;
 			}
@@ -24,14 +24,14 @@ namespace Ferr{
 			if(aMaintainColors){
 				// Must capture colors before the swap below, since the mesh being reverted from is
 				// no longer reachable afterwards.
-				aRecolorer = new RecolorTree(mesh.sharedMesh,aWipeColors: true);
+				aRecolorer = new RecolorTree(filter.sharedMesh,aWipeColors: true);
 			}
 
-			mesh.sharedMesh = _originalMesh;
+			filter.sharedMesh = _originalMesh;
 
 			if(aMaintainColors){
-				ProceduralMeshUtil.EnsureProceduralMesh( mesh );
-				Mesh aMesh = mesh.sharedMesh;
+				ProceduralMeshUtil.EnsureProceduralMesh( filter );
+				Mesh aMesh = filter.sharedMesh;
 				aRecolorer.Recolor(ref aMesh);
 			}
 
