@@ -14,19 +14,18 @@ namespace Unity
         /// </summary>
         public static int[] _ReadArrayInt32_None(NetworkReader reader)
         {
-            ushort num = reader.ReadUInt16();
+            ushort count = reader.ReadUInt16();
             // A zero count gives an empty array, never null, so a null sent by the writer comes
             // back empty.
-            if (num == 0)
+            if (count == 0)
             {
                 return new int[0];
             }
-            int[] array = new int[(int)num];
-            for (int i = 0; i < (int)num; i++)
+            int[] array = new int[count];
+            for (int i = 0; i < count; i++)
             {
-                ref int ptr = ref array[i];
                 // The uint cast keeps the bit pattern, so negative values survive the round trip.
-                ptr = (int)reader.ReadPackedUInt32();
+                array[i] = (int)reader.ReadPackedUInt32();
             }
             return array;
         }
@@ -60,11 +59,10 @@ namespace Unity
                 return;
             }
             // The length is cast to ushort, so arrays must hold at most 65535 elements.
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < value.Length; num2 += 1)
+            writer.Write((ushort)value.Length);
+            for (ushort i = 0; i < value.Length; i += 1)
             {
-                writer.WritePackedUInt32((uint)value[(int)num2]);
+                writer.WritePackedUInt32((uint)value[i]);
             }
         }
 
@@ -99,16 +97,15 @@ namespace Unity
 
         public static DranoDex.ItemInfo[] _ReadArrayItemInfo_None(NetworkReader reader)
         {
-            ushort num = reader.ReadUInt16();
-            if (num == 0)
+            ushort count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new DranoDex.ItemInfo[0];
             }
-            DranoDex.ItemInfo[] array = new DranoDex.ItemInfo[(int)num];
-            for (int i = 0; i < (int)num; i++)
+            DranoDex.ItemInfo[] array = new DranoDex.ItemInfo[count];
+            for (int i = 0; i < count; i++)
             {
-                ref DranoDex.ItemInfo ptr = ref array[i];
-                ptr = _ReadItemInfo_None(reader);
+                array[i] = _ReadItemInfo_None(reader);
             }
             return array;
         }
@@ -139,11 +136,10 @@ namespace Unity
                 return;
             }
             // Same 65535-element limit as the int array writer.
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < value.Length; num2 += 1)
+            writer.Write((ushort)value.Length);
+            for (ushort i = 0; i < value.Length; i += 1)
             {
-                _WriteItemInfo_None(writer, value[(int)num2]);
+                _WriteItemInfo_None(writer, value[i]);
             }
         }
 
