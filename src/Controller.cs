@@ -1417,9 +1417,9 @@ public partial class Controller : NetworkBehaviour
 					}
 				}
 
-				// Arrows take indices 0 to check-1 of the combined pick range and items take the
+				// Arrows take indices 0 to arrow_count-1 of the combined pick range and items take the
 				// rest, so one random index can choose from both tables.
-				int check = usuable_items;
+				int arrow_count = usuable_items;
 
 				//if we have useable items, these are different from arrows as the first N indexes are arrows, and then following are items
 				for (int i = 0; i < World.globals.db.items.data.Length; i++)
@@ -1435,7 +1435,7 @@ public partial class Controller : NetworkBehaviour
 				DranoDex.UIItem content = null;
 
 				int j = 0;
-				if (index < check)
+				if (index < arrow_count)
 				{
 					// The walk stops once j passes index, so content holds the index-th eligible
 					// entry (index 0 gives the first eligible arrow).
@@ -1452,7 +1452,7 @@ public partial class Controller : NetworkBehaviour
 				{
 					j = 0;
 					// Rebase the index into the item table after the arrow slots.
-					index -= check;
+					index -= arrow_count;
 					for (int i = 0; i < World.globals.db.items.data.Length && j <= index; i++)
 					{
 						if (World.globals.db.items.data[i].CanBeFoundInSupplyDrops == true && World.globals.db.items.data[i].Locked == false)
@@ -1562,15 +1562,15 @@ public partial class Controller : NetworkBehaviour
 
 				spawned_arrow.transform.RotateAround(spawned_arrow.transform.position, new Vector3(0, 0, 1), (180 - angleAgainst));
 
-				BallisticMotion velocity = spawned_arrow.GetComponent<BallisticMotion>();
+				BallisticMotion motion = spawned_arrow.GetComponent<BallisticMotion>();
 
 				// The arrow carries its own ballistic gravity at twice the 2D gravity magnitude,
 				// which is why its rigidbody gravity is zeroed below.
-				velocity.Initialize(spawned_arrow.transform.position, -Physics2D.gravity.y * 2, this);
+				motion.Initialize(spawned_arrow.transform.position, -Physics2D.gravity.y * 2, this);
 
 				//actually initiate the fire mechanism
 
-				velocity.AddImpulse(AttackVector);
+				motion.AddImpulse(AttackVector);
 
 				// Zero gravity scale stops Unity physics from pulling the arrow a second time on
 				// top of BallisticMotion.
