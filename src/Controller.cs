@@ -1784,7 +1784,7 @@ public partial class Controller : NetworkBehaviour
 			return;
 		}
 
-		DropBox chest = (Instantiate(World.globals.supplyBox) as DropBox).GetComponent<DropBox>();
+		DropBox chest = Instantiate(World.globals.supplyBox).GetComponent<DropBox>();
 		chest.gameObject.SetActive(true);
 		// Box count is 1 to 4, since the int Random.Range upper bound is excluded.
 		chest.SetContent(World.globals.drops[UnityEngine.Random.Range(0, World.globals.drops.Length)], UnityEngine.Random.Range(1, 5));
