@@ -42,7 +42,7 @@ public class GameLevel : MonoBehaviour {
 		// and the indexing throws.
 		for(int i = 0; i < GemCount; i++) {
 			// spawn gem
-			GameObject gem = Instantiate(GemObject) as GameObject;
+			GameObject gem = Instantiate(GemObject);
 			// get our random position
 			int rand = Random.Range(0, validPositions.Count);
 			// rand indexes the shrinking list of unused points, not GemPoints itself.
