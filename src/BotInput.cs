@@ -173,12 +173,12 @@ public partial class BotInput : MonoBehaviour {
         if (true)
         {
             float shotSpeed = maxShotSpeed;
-            bool isRayRay = false;
+            bool ignoresTerrain = false;
 			string type=botController.GetCurrentArrow().type;
 			// These two arrow types skip the terrain check entirely, so any arc that reaches the
 			// target in range counts as a hit.
 			if (type == "PhantomArrow" || type == "Miner'sArrow")
-				isRayRay = true;
+				ignoresTerrain = true;
             
 			shotSpeed = maxShotSpeed / 10;
             // Tries ten speeds from a tenth of maxShotSpeed up to the full value and stops at the
@@ -196,13 +196,13 @@ public partial class BotInput : MonoBehaviour {
                     // walks them from the last index down, so on a clean hit the later solution
                     // wins over the earlier one.
                     int shotSolutions = fts.solve_ballistic_arc(start, shotSpeed, target, -gravity, out shotVectors[0], out shotVectors[1]);
-                    for (int i1 = shotSolutions - 1; i1 >= 0; i1--)
+                    for (int j = shotSolutions - 1; j >= 0; j--)
                     {
                         Vector3 hit = new Vector3();
-                        if (isRayRay || !GravCast(start, SegmentLength, MaxSegments, shotVectors[i1], shotSpeed, out hit, false))
+                        if (ignoresTerrain || !GravCast(start, SegmentLength, MaxSegments, shotVectors[j], shotSpeed, out hit, false))
                         {
                             hitFound = true;
-                            solutionVector = shotVectors[i1];
+                            solutionVector = shotVectors[j];
                         }
                         else
                         {
@@ -212,7 +212,7 @@ public partial class BotInput : MonoBehaviour {
                             if (Vector3.Distance(hit, target) < AcceptibleMissDist && Vector3.Distance(hit, transform.position) > MinSafeDistance)
                             {
                                 hitFound = true;
-                                solutionVector = shotVectors[i1];
+                                solutionVector = shotVectors[j];
                             }
                         }
 
@@ -220,7 +220,7 @@ public partial class BotInput : MonoBehaviour {
                         {
                             // Second cast only redraws the chosen arc for debugging; its hit
                             // result is discarded.
-                            GravCast(start, SegmentLength, MaxSegments, shotVectors[i1], shotSpeed, out hit, true);
+                            GravCast(start, SegmentLength, MaxSegments, shotVectors[j], shotSpeed, out hit, true);
                         }
                     }
                 }
@@ -821,11 +821,11 @@ public partial class BotInput : MonoBehaviour {
             if (refreshDropChoices)
             {
                 dropChoices = new List<TargetInfo>();
-                foreach (DropBox log in World.globals.activeDrops)
+                foreach (DropBox drop in World.globals.activeDrops)
                 {
                     float score = 1;
 
-                    ArrowInfo ai = log.GetContent() as ArrowInfo;
+                    ArrowInfo ai = drop.GetContent() as ArrowInfo;
                     if (ai != null)
                     {
                         score += BestDefenseArrows[ai.type];
@@ -833,7 +833,7 @@ public partial class BotInput : MonoBehaviour {
                         score += BestDiggingArrows[ai.type];
                     }
 
-                    ItemInfo ii = log.GetContent() as ItemInfo;
+                    ItemInfo ii = drop.GetContent() as ItemInfo;
                     if (ii != null)
                     {
                         if (ii.type == "ExtraLifePickup") score += 8;
@@ -844,14 +844,14 @@ public partial class BotInput : MonoBehaviour {
                         if (ii.type == "Health") score += (1 - (botController.health / botController.maxHealth)) * 5;
                     }
 
-                    float dist = Vector3.Distance(log.transform.position, transform.position);
+                    float dist = Vector3.Distance(drop.transform.position, transform.position);
                     // Distance per point of score: the list is sorted on it, so near and valuable
                     // drops are tried first.
                     float val = dist / score;
 
                     TargetInfo ti = new TargetInfo();
                     ti.score = val;
-                    ti.gameObject = log.gameObject;
+                    ti.gameObject = drop.gameObject;
 
                     dropChoices.Add(ti);
                 }
