@@ -277,16 +277,14 @@ public partial class World : MonoBehaviour
     {
         // The int cast truncates toward zero. For example, an offset of 1.23 with texelWidth 0.05
         // gives texel 24. Points up to one texel below boundsMin also map to 0.
-        Vector2i t = new Vector2i((int)((p.x - globals.level.boundsMin.position.x) / globals.level.texelWidth),
-                                  (int)((p.y - globals.level.boundsMin.position.y) / globals.level.texelHeight));
-        return t;
+        return new Vector2i((int)((p.x - globals.level.boundsMin.position.x) / globals.level.texelWidth),
+                            (int)((p.y - globals.level.boundsMin.position.y) / globals.level.texelHeight));
     }
 
     public Vector3 ToWorldSpace(Vector2i t)
     {
-        Vector3 p = new Vector3((float)(t.x * globals.level.texelWidth + globals.level.boundsMin.position.x),
-                                (float)(t.y * globals.level.texelHeight + globals.level.boundsMin.position.y));
-        return p;
+        return new Vector3(t.x * globals.level.texelWidth + globals.level.boundsMin.position.x,
+                           t.y * globals.level.texelHeight + globals.level.boundsMin.position.y);
     }
 
     public void UpdatePathfinding(Vector2i min, Vector2i max)
