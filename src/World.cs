@@ -329,10 +329,10 @@ public partial class World : MonoBehaviour
     public void UpdatePathfinding(Vector3 stampPosition, Vector2 bounds)
     {
         // bounds is a half-extent. The region spans stampPosition ± bounds.
-        Vector3 centerA = new Vector3(stampPosition.x - bounds.x, stampPosition.y - bounds.y, stampPosition.z);
-        Vector3 centerB = new Vector3(stampPosition.x + bounds.x, stampPosition.y + bounds.y, stampPosition.z);
-        Vector2i tMin = ToTextureSpace(centerA);
-        Vector2i tMax = ToTextureSpace(centerB);
+        Vector3 worldMin = new Vector3(stampPosition.x - bounds.x, stampPosition.y - bounds.y, stampPosition.z);
+        Vector3 worldMax = new Vector3(stampPosition.x + bounds.x, stampPosition.y + bounds.y, stampPosition.z);
+        Vector2i tMin = ToTextureSpace(worldMin);
+        Vector2i tMax = ToTextureSpace(worldMax);
         UpdatePathfinding(tMin, tMax);
     }
 
