@@ -17,7 +17,7 @@ public class FireBomb : MonoBehaviour {
 
 	void Start () {
 
-		GameObject obj = (GameObject)GameObject.Instantiate(initialExplosion);
+		GameObject obj = GameObject.Instantiate(initialExplosion);
 		obj.transform.position = transform.position;
 		Destroy( obj, 5f );
 
@@ -28,11 +28,11 @@ public class FireBomb : MonoBehaviour {
 			Vector3 aPos = transform.position;
 			aPos.z = 0;
 			aPos = World.globals.EnsurePointInEmptySpace(aPos);
-			GameObject obj2 = (GameObject)GameObject.Instantiate(fireEffect);
-			World.globals.AddCameraFocus( obj2.transform );
-			obj2.transform.position = aPos;
+			GameObject flame = GameObject.Instantiate(fireEffect);
+			World.globals.AddCameraFocus( flame.transform );
+			flame.transform.position = aPos;
 
-			Rigidbody2D rb2 = obj2.GetComponent<Rigidbody2D>();
+			Rigidbody2D rb = flame.GetComponent<Rigidbody2D>();
 
 			float horz = Random.Range(-spread,spread);
 			// The range is negative, so aDir below points upward. With spread 4, vert is -4..-2,
@@ -47,7 +47,7 @@ public class FireBomb : MonoBehaviour {
 			Vector3 aDir = aPos - aTarget;
 			// Skips pushes too small to matter when horz and vert land near zero.
 			if( aDir.magnitude > 0.01f ){
-				rb2.AddForce( aDir );
+				rb.AddForce( aDir );
 			}
 		}
 
