@@ -34,7 +34,7 @@ public class GemPickup : MonoBehaviour {
 			World.globals.level.GemsRemaining--;
 			// create pickup effect
 			if(pickupEffect) {
-				GameObject effect = Instantiate(pickupEffect) as GameObject;
+				GameObject effect = Instantiate(pickupEffect);
 				effect.transform.position = transform.position;
 				Destroy(effect, 3);
 			}
