@@ -90,7 +90,7 @@ public partial class RotateToVelocity : MonoBehaviour {
 
 		if (TimeDelayedEffect != null && TimeDelayedDuration < 0)
 		{
-			GameObject effect = (GameObject)Instantiate(TimeDelayedEffect, transform.position, Quaternion.identity);
+			GameObject effect = Instantiate(TimeDelayedEffect, transform.position, Quaternion.identity);
 
 			Destroy(effect, 10);
 			// The effect is cleared after it spawns, so it fires only once.
@@ -126,7 +126,7 @@ public partial class RotateToVelocity : MonoBehaviour {
 						tapLocation = PlayerTapEffectLocation.transform.position;
 					}
 
-					GameObject effect = (GameObject)Instantiate(PlayerTapEffect, tapLocation, Quaternion.identity);
+					GameObject effect = Instantiate(PlayerTapEffect, tapLocation, Quaternion.identity);
 
 
 					if (RotatePlayerTapEffect)
@@ -237,7 +237,7 @@ public partial class RotateToVelocity : MonoBehaviour {
 			}
 			// The impact effect plays only once, even if the arrow collides more than once.
 			impactEffectUsed = true;
-			GameObject effect = (GameObject)Instantiate(ImpactEffect, pos, Quaternion.identity);
+			GameObject effect = Instantiate(ImpactEffect, pos, Quaternion.identity);
 			TeleportCurrentPlayer tel = effect.GetComponent<TeleportCurrentPlayer>();
 			if (tel)
 			{
