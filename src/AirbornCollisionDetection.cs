@@ -42,7 +42,7 @@ public class AirbornCollisionDetection : MonoBehaviour {
                                           new Vector2(1, 0),
                                           maxDist,
                                           layerMask);
-                    if ((RaycastHit2D)collisionR) {
+                    if (collisionR) {
                         right++;
                     }
                     RaycastHit2D collisionL =
@@ -50,7 +50,7 @@ public class AirbornCollisionDetection : MonoBehaviour {
                                           new Vector2(-1, 0),
                                           maxDist,
                                           layerMask);
-                    if ((RaycastHit2D)collisionL) {
+                    if (collisionL) {
                         left++;
                     }
                 }
