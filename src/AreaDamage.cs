@@ -16,7 +16,7 @@ public class AreaDamage : MonoBehaviour {
             // Locate the player controller component and call said players Damage method
             Controller playerController =
                 other.gameObject.GetComponentInParent<Controller>();
-            if ((bool)playerController) {
+            if (playerController) {
                 // A damage type with no recorded time hits at once.
                 if (playerController.lastAreaDamagedTimes
                         .ContainsKey(damagetype)) {
@@ -48,7 +48,7 @@ public class AreaDamage : MonoBehaviour {
                 other.gameObject.GetComponentInParent<Controller>();
             // Ticks only on the player's own turn. With damageRate 2 and a hit at 5.0, the next
             // hit comes after 7.0.
-            if ((bool)playerController && playerController.IsMyTurn) {
+            if (playerController && playerController.IsMyTurn) {
                 if (playerController.lastAreaDamagedTimes
                         .ContainsKey(damagetype)) {
                     if (playerController.lastAreaDamagedTimes[damagetype] +

@@ -13,7 +13,7 @@ public class AreaSlow : MonoBehaviour {
             // Locate the player controller component and slow that player
             Controller playerController =
                 other.gameObject.GetComponentInParent<Controller>();
-            if((bool)playerController){
+            if(playerController){
                 playerController.ApplyCharacterState(CharacterStates.Slowed, 1);
             }
         }
@@ -25,7 +25,7 @@ public class AreaSlow : MonoBehaviour {
             // Locate the player controller component and slow that player
             Controller playerController =
                 other.gameObject.GetComponentInParent<Controller>();
-            if((bool)playerController){
+            if(playerController){
                 playerController.ApplyCharacterState(CharacterStates.Slowed, 1);
             }       
         }
