@@ -77,9 +77,8 @@ public class PlayerInput : NetworkBehaviour {
     #region - Difference between Serialization and deserialization -
     // This is not doing much in particular but is best to keep all the methods in here;
     public override bool OnSerialize(NetworkWriter writer, bool forceAll) {
-        bool bOK = false;
         // Returning false reports no state change.
-        return bOK;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState) {
