@@ -20,16 +20,16 @@ public partial class Colorizer : MonoBehaviour {
 
     private void ChangeColor(GameObject effect, Color color)
     {
-        var materials = effect.GetComponentsInChildren<Renderer>();
-        foreach (var m in materials)
+        var renderers = effect.GetComponentsInChildren<Renderer>();
+        foreach (var r in renderers)
         {
             Material t;
             // material gives each renderer its own copy. sharedMaterial changes the asset for
             // every user.
             if (UseInstanceWhenNotEditorMode)
-                t = m.material;
+                t = r.material;
             else
-                t = m.sharedMaterial;
+                t = r.sharedMaterial;
 
             if (t == null || !t.HasProperty("_TintColor"))
                 continue;
