@@ -304,14 +304,14 @@ public partial class HUDController : MonoBehaviour
                     // Pull length in pixels. The first 10 are a dead zone and the remainder is
                     // capped at 200. For example, a 110 px pull gives 100, which is power 25, and
                     // any pull of 210 px or more gives the full 50.
-                    float realTouches = Vector2.Distance(touchStart, touchEnd); //the number of pixels our finger has moved from where it went down
+                    float pullDistance = Vector2.Distance(touchStart, touchEnd); //the number of pixels our finger has moved from where it went down
 
-                    if (realTouches > minTouchPullDistance) //if we've moved our finger far enough to start charging an attack
+                    if (pullDistance > minTouchPullDistance) //if we've moved our finger far enough to start charging an attack
                     {
-                        realTouches -= minTouchPullDistance;
-                        if (realTouches > maxTouchPullDistance)
+                        pullDistance -= minTouchPullDistance;
+                        if (pullDistance > maxTouchPullDistance)
                         {
-                            realTouches = maxTouchPullDistance;
+                            pullDistance = maxTouchPullDistance;
                         }
 
                         var trajectory = touchEnd - touchStart; //the direction vector of moving our finger
@@ -320,7 +320,7 @@ public partial class HUDController : MonoBehaviour
                         // -90.
                         AttackAngle = Vector2.Angle(Vector2.up, trajectory) - 90;
 
-                        AttackPower = realTouches / maxTouchPullDistance;
+                        AttackPower = pullDistance / maxTouchPullDistance;
                         AttackPower = AttackPower * 50;
                         var directionMultiplyer = player.facingLeft ? 1 : -1;
                         player.NetworkAttackVector = Quaternion.Euler(0, 0, -directionMultiplyer * AttackAngle) * Vector3.left * AttackPower * directionMultiplyer;
