@@ -116,8 +116,8 @@ public class GroundDetection : MonoBehaviour {
 			// players don't cause false positives. Sure you should check your layers instead
 			// of doing this, I know. Simple solution for now at least
 			int layerMask = ~(1 << LayerMask.NameToLayer("Player"));
-			RaycastHit2D hitLeft = Physics2D.Raycast(groundSensors.transform.position, new Vector2(0, -1), maxDist, layerMask);
-		    if (hitLeft)
+			RaycastHit2D groundHit = Physics2D.Raycast(groundSensors.transform.position, new Vector2(0, -1), maxDist, layerMask);
+		    if (groundHit)
 		    {
 		    	if(!grounded) {
 		    		// Falling speed is scaled so 20 units per second gives full volume; the result
