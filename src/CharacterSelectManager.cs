@@ -86,22 +86,21 @@ public class CharacterSelectManager : MonoBehaviour
 		GameObject[] playerOptions = this.PlayerOptions;
 		for (int l = 0; l < playerOptions.Length; l++)
 		{
-			GameObject gameObject = playerOptions[l];
-			gameObject.SetActive(true);
+			playerOptions[l].SetActive(true);
 		}
 		this.RefreshOutfit();
 		this.RefreshButtons();
-		GameObject[] array = this.teamControls;
-		for (int m = 0; m < array.Length; m++)
+		GameObject[] controls = this.teamControls;
+		for (int m = 0; m < controls.Length; m++)
 		{
-			GameObject gameObject2 = array[m];
+			GameObject control = controls[m];
 			if (this.game.IsTeamGame())
 			{
-				gameObject2.SetActive(true);
+				control.SetActive(true);
 			}
 			else
 			{
-				gameObject2.SetActive(false);
+				control.SetActive(false);
 			}
 		}
 		// This needs at least one saved character and at least one team name. An empty
@@ -318,8 +317,7 @@ public class CharacterSelectManager : MonoBehaviour
 			GameObject[] playerOptions = this.PlayerOptions;
 			for (int i = 0; i < playerOptions.Length; i++)
 			{
-				GameObject gameObject = playerOptions[i];
-				gameObject.SetActive(false);
+				playerOptions[i].SetActive(false);
 			}
 			this.RefreshButtons();
 			this.playerSelectText.text = "Bot " + (this.curBot + 1) + " of " + this.game.rules.data.numberOfBots;
@@ -487,38 +485,38 @@ public class CharacterSelectManager : MonoBehaviour
 		this.SaveCurrent();
 		if (this.curPlayer < this.game.rules.data.numberOfPlayers)
 		{
-			int num = 1;
+			int newLength = 1;
 			if (this.game.characters.data != null)
 			{
-				num = this.game.characters.data.Length + 1;
+				newLength = this.game.characters.data.Length + 1;
 			}
-			SavedCharacter[] array = new SavedCharacter[num];
+			SavedCharacter[] characters = new SavedCharacter[newLength];
 			for (int i = 0; i < this.game.characters.data.Length; i++)
 			{
-				array[i] = this.game.characters.data[i];
+				characters[i] = this.game.characters.data[i];
 			}
-			this.game.characters.data = array;
+			this.game.characters.data = characters;
 			this.curOption = this.game.characters.data.Length - 1;
 			this.game.characters.data[this.curOption] = savedCharacter;
 		}
 		else if (this.game.rules.data.numberOfBots > 0)
 		{
-			int num2 = 1;
+			int newLength = 1;
 			// The new length comes from botBehaviors but the copy runs over botAppearance, so both
 			// arrays must start with the same length.
 			if (this.game.bots.botBehaviors != null)
 			{
-				num2 = this.game.bots.botBehaviors.Length + 1;
+				newLength = this.game.bots.botBehaviors.Length + 1;
 			}
-			SavedCharacter[] array2 = new SavedCharacter[num2];
-			BotBehavior[] array3 = new BotBehavior[num2];
+			SavedCharacter[] appearances = new SavedCharacter[newLength];
+			BotBehavior[] behaviors = new BotBehavior[newLength];
 			for (int j = 0; j < this.game.bots.botAppearance.Length; j++)
 			{
-				array2[j] = this.game.bots.botAppearance[j];
-				array3[j] = this.game.bots.botBehaviors[j];
+				appearances[j] = this.game.bots.botAppearance[j];
+				behaviors[j] = this.game.bots.botBehaviors[j];
 			}
-			this.game.bots.botAppearance = array2;
-			this.game.bots.botBehaviors = array3;
+			this.game.bots.botAppearance = appearances;
+			this.game.bots.botBehaviors = behaviors;
 			// The new bot is the last element. The range check only resets to 0 if the two arrays
 			// differ.
 			this.curOption = this.game.bots.botBehaviors.Length - 1;
@@ -542,33 +540,33 @@ public class CharacterSelectManager : MonoBehaviour
 			{
 				return;
 			}
-			int num = 1;
+			int newLength = 1;
 			if (this.game.characters.data != null)
 			{
-				num = this.game.characters.data.Length - 1;
+				newLength = this.game.characters.data.Length - 1;
 			}
 			// Deleting the last remaining entry leaves an empty list and then creates a default
 			// one, so the list never stays empty.
-			if (num < 1)
+			if (newLength < 1)
 			{
 				this.game.characters.data = new SavedCharacter[0];
 				this.CreateNew();
 			}
 			else
 			{
-				SavedCharacter[] array = new SavedCharacter[num];
-				for (int i = 0; i < array.Length; i++)
+				SavedCharacter[] characters = new SavedCharacter[newLength];
+				for (int i = 0; i < characters.Length; i++)
 				{
 					// Entries at or after the deleted index shift down by one. For example,
 					// deleting index 1 of 4 gives new[1] = old[2] and new[2] = old[3].
-					int num2 = i;
+					int oldIndex = i;
 					if (i >= this.curOption)
 					{
-						num2++;
+						oldIndex++;
 					}
-					array[i] = this.game.characters.data[num2];
+					characters[i] = this.game.characters.data[oldIndex];
 				}
-				this.game.characters.data = array;
+				this.game.characters.data = characters;
 				// After a delete, the selection jumps to the last entry rather than to a neighbour
 				// of the deleted one.
 				this.curOption = this.game.characters.data.Length - 1;
@@ -582,12 +580,12 @@ public class CharacterSelectManager : MonoBehaviour
 			{
 				return;
 			}
-			int num3 = 1;
+			int newLength = 1;
 			if (this.game.bots.botAppearance != null)
 			{
-				num3 = this.game.bots.botAppearance.Length - 1;
+				newLength = this.game.bots.botAppearance.Length - 1;
 			}
-			if (num3 < 1)
+			if (newLength < 1)
 			{
 				this.game.bots.botAppearance = new SavedCharacter[0];
 				this.game.bots.botBehaviors = new BotBehavior[0];
@@ -595,20 +593,20 @@ public class CharacterSelectManager : MonoBehaviour
 			}
 			else
 			{
-				SavedCharacter[] array2 = new SavedCharacter[num3];
-				BotBehavior[] array3 = new BotBehavior[num3];
-				for (int j = 0; j < array2.Length; j++)
+				SavedCharacter[] appearances = new SavedCharacter[newLength];
+				BotBehavior[] behaviors = new BotBehavior[newLength];
+				for (int j = 0; j < appearances.Length; j++)
 				{
-					int num4 = j;
+					int oldIndex = j;
 					if (j >= this.curOption)
 					{
-						num4++;
+						oldIndex++;
 					}
-					array2[j] = this.game.bots.botAppearance[num4];
-					array3[j] = this.game.bots.botBehaviors[num4];
+					appearances[j] = this.game.bots.botAppearance[oldIndex];
+					behaviors[j] = this.game.bots.botBehaviors[oldIndex];
 				}
-				this.game.bots.botAppearance = array2;
-				this.game.bots.botBehaviors = array3;
+				this.game.bots.botAppearance = appearances;
+				this.game.bots.botBehaviors = behaviors;
 				this.curOption = this.game.bots.botAppearance.Length - 1;
 				this.RefreshOutfit();
 				this.RefreshButtons();
