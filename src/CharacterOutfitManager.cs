@@ -90,10 +90,10 @@ public class CharacterOutfitManager : MonoBehaviour
     
     void Start()
     {
-        // lastData starts with 14 zero ids, so only slots whose id is not 0 count as changed on
-        // the first pass.
+        // lastData starts with a zero id per slot, so only slots whose id is not 0 count as
+        // changed on the first pass.
         lastData = new SavedCharacter();
-        lastData.OutfitIds = new int[14];
+        lastData.OutfitIds = new int[(int)OutfitLocation.COUNT];
         // Start runs before the first Update, so the initial refresh happens here.
         UpdateCharacter();
     }
@@ -449,11 +449,9 @@ public class CharacterOutfitManager : MonoBehaviour
         newC.skinColor = GetSkinColor();
         newC.hairColor = GetHairColor();
         newC.charName = GetName();
-        // The 14 here, in Start and in UpdateCharacter, is the slot count and must stay in sync
-        // with OutfitLocation.
-        newC.OutfitIds = new int[14];
+        newC.OutfitIds = new int[(int)OutfitLocation.COUNT];
 
-        for (OutfitLocation i = OutfitLocation.EYEBROW; (int)i < 14; ++i)
+        for (OutfitLocation i = OutfitLocation.EYEBROW; i < OutfitLocation.COUNT; ++i)
         {
             newC.OutfitIds[(int)i] = GetOutfitElement(i);
         }
@@ -682,10 +680,10 @@ public class CharacterOutfitManager : MonoBehaviour
         lastData.skinColor = GetSkinColor();
         lastData.eyeColor = GetEyeColor();
         // This is a fresh array every frame rather than a reuse of the old one, so the comparison
-        // above always sees exactly 14 slots.
-        lastData.OutfitIds = new int[14];
-        lastIdLength = 14;
-        for (int i = 0; i < 14; ++i)
+        // above always sees exactly one id per slot.
+        lastData.OutfitIds = new int[(int)OutfitLocation.COUNT];
+        lastIdLength = (int)OutfitLocation.COUNT;
+        for (int i = 0; i < (int)OutfitLocation.COUNT; ++i)
         {
             lastData.OutfitIds[i] = GetOutfitElement((OutfitLocation)i);
         }

@@ -464,9 +464,9 @@ public class CharacterSelectManager : MonoBehaviour
 		SavedCharacter savedCharacter = new SavedCharacter();
 		savedCharacter.charName = "New Character";
 		savedCharacter.modified = DateTime.Now.ToString(CultureInfo.InvariantCulture);
-		// There are 14 slots, read back by index as OutfitLocation values in RefreshOutfit. A 0
-		// entry is stored like any other id.
-		savedCharacter.OutfitIds = new int[14];
+		// One id per OutfitLocation, read back by index in RefreshOutfit. A 0 entry is stored like
+		// any other id.
+		savedCharacter.OutfitIds = new int[(int)OutfitLocation.COUNT];
 		savedCharacter.OutfitIds[0] = 5003;
 		savedCharacter.OutfitIds[1] = 5032;
 		savedCharacter.OutfitIds[2] = 5085;
