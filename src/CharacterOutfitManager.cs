@@ -572,7 +572,7 @@ public class CharacterOutfitManager : MonoBehaviour
 
                         // The helmet mask is cleared here and set again below only for a helmet
                         // that is found, so an empty slot leaves no mask behind.
-                        if (i == 4)
+                        if (i == (int)OutfitLocation.HELMET)
                         {
                             parts.HelmetMask.sprite = null;
                         }
@@ -593,7 +593,7 @@ public class CharacterOutfitManager : MonoBehaviour
                                 toFeed.sprite = Resources.Load<Sprite>(out_e.textureName);
 
                                 //9.)Helmet masking
-                                if (i == 4)
+                                if (i == (int)OutfitLocation.HELMET)
                                 {
                                     string HelmetNotMasked = out_e.textureName.Replace("Head/Helmet", "Head/HelmetMasks");
                                     parts.HelmetMask.sprite = Resources.Load<Sprite>(HelmetNotMasked);

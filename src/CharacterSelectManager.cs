@@ -467,20 +467,20 @@ public class CharacterSelectManager : MonoBehaviour
 		// One id per OutfitLocation, read back by index in RefreshOutfit. A 0 entry is stored like
 		// any other id.
 		savedCharacter.OutfitIds = new int[(int)OutfitLocation.COUNT];
-		savedCharacter.OutfitIds[0] = 5003;
-		savedCharacter.OutfitIds[1] = 5032;
-		savedCharacter.OutfitIds[2] = 5085;
-		savedCharacter.OutfitIds[3] = 0;
-		savedCharacter.OutfitIds[4] = 0;
-		savedCharacter.OutfitIds[5] = 0;
-		savedCharacter.OutfitIds[6] = 0;
-		savedCharacter.OutfitIds[7] = 5264;
-		savedCharacter.OutfitIds[8] = 0;
-		savedCharacter.OutfitIds[9] = 5333;
-		savedCharacter.OutfitIds[10] = 5330;
-		savedCharacter.OutfitIds[11] = 5331;
-		savedCharacter.OutfitIds[12] = 5329;
-		savedCharacter.OutfitIds[13] = 5332;
+		savedCharacter.OutfitIds[(int)OutfitLocation.EYEBROW] = 5003;
+		savedCharacter.OutfitIds[(int)OutfitLocation.EYE] = 5032;
+		savedCharacter.OutfitIds[(int)OutfitLocation.MOUTH] = 5085;
+		savedCharacter.OutfitIds[(int)OutfitLocation.BEARD] = 0;
+		savedCharacter.OutfitIds[(int)OutfitLocation.HELMET] = 0;
+		savedCharacter.OutfitIds[(int)OutfitLocation.GLASSES] = 0;
+		savedCharacter.OutfitIds[(int)OutfitLocation.MASK] = 0;
+		savedCharacter.OutfitIds[(int)OutfitLocation.HAIR] = 5264;
+		savedCharacter.OutfitIds[(int)OutfitLocation.BACK] = 0;
+		savedCharacter.OutfitIds[(int)OutfitLocation.LEGS] = 5333;
+		savedCharacter.OutfitIds[(int)OutfitLocation.ARML] = 5330;
+		savedCharacter.OutfitIds[(int)OutfitLocation.ARMR] = 5331;
+		savedCharacter.OutfitIds[(int)OutfitLocation.TORSO] = 5329;
+		savedCharacter.OutfitIds[(int)OutfitLocation.PELVIS] = 5332;
 		// Edits to the current entry are saved before curOption is moved to the new one.
 		this.SaveCurrent();
 		if (this.curPlayer < this.game.rules.data.numberOfPlayers)
