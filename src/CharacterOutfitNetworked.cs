@@ -316,176 +316,176 @@ public partial class CharacterOutfitNetworked : NetworkBehaviour
 		// The dirty mask is written once, just before the first changed field, and changed fields
 		// follow in ascending bit order. For example, with eyebrow and hair dirty (16 | 2048 =
 		// 2064), the stream is 2064, then eyebrow, then hair.
-		bool flag = false;
+		bool wroteDirtyMask = false;
 		if ((this.syncVarDirtyBits & 1U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.Write(this.charName);
 		}
 		if ((this.syncVarDirtyBits & 2U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.Write(this.skinColor);
 		}
 		if ((this.syncVarDirtyBits & 4U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.Write(this.hairColor);
 		}
 		if ((this.syncVarDirtyBits & 8U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.Write(this.eyeColor);
 		}
 		if ((this.syncVarDirtyBits & 16U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.eyebrow);
 		}
 		if ((this.syncVarDirtyBits & 32U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.eye);
 		}
 		if ((this.syncVarDirtyBits & 64U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.mouth);
 		}
 		if ((this.syncVarDirtyBits & 128U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.beard);
 		}
 		if ((this.syncVarDirtyBits & 256U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.helmet);
 		}
 		if ((this.syncVarDirtyBits & 512U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.glasses);
 		}
 		if ((this.syncVarDirtyBits & 1024U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.mask);
 		}
 		if ((this.syncVarDirtyBits & 2048U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.hair);
 		}
 		if ((this.syncVarDirtyBits & 4096U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.back);
 		}
 		if ((this.syncVarDirtyBits & 8192U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.legs);
 		}
 		if ((this.syncVarDirtyBits & 16384U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.armL);
 		}
 		if ((this.syncVarDirtyBits & 32768U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.armR);
 		}
 		if ((this.syncVarDirtyBits & 65536U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.torso);
 		}
 		if ((this.syncVarDirtyBits & 131072U) != 0U)
 		{
-			if (!flag)
+			if (!wroteDirtyMask)
 			{
 				writer.WritePackedUInt32(this.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyMask = true;
 			}
 			writer.WritePackedUInt32((uint)this.pelvis);
 		}
 		// A mask of 0 is still written when nothing changed so the reader always finds a mask.
 		// Returning false reports that no field was sent.
-		if (!flag)
+		if (!wroteDirtyMask)
 		{
 			writer.WritePackedUInt32(this.syncVarDirtyBits);
 		}
-		return flag;
+		return wroteDirtyMask;
 	}
 
 	/// <summary>
@@ -517,76 +517,76 @@ public partial class CharacterOutfitNetworked : NetworkBehaviour
 			return;
 		}
 		// Only bits 1 through 131072 are tested. Any other bits in the mask are ignored.
-		int num = (int)reader.ReadPackedUInt32();
-		if ((num & 1) != 0)
+		int dirtyMask = (int)reader.ReadPackedUInt32();
+		if ((dirtyMask & 1) != 0)
 		{
 			this.charName = reader.ReadString();
 		}
-		if ((num & 2) != 0)
+		if ((dirtyMask & 2) != 0)
 		{
 			this.skinColor = reader.ReadColor();
 		}
-		if ((num & 4) != 0)
+		if ((dirtyMask & 4) != 0)
 		{
 			this.hairColor = reader.ReadColor();
 		}
-		if ((num & 8) != 0)
+		if ((dirtyMask & 8) != 0)
 		{
 			this.eyeColor = reader.ReadColor();
 		}
-		if ((num & 16) != 0)
+		if ((dirtyMask & 16) != 0)
 		{
 			this.eyebrow = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 32) != 0)
+		if ((dirtyMask & 32) != 0)
 		{
 			this.eye = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 64) != 0)
+		if ((dirtyMask & 64) != 0)
 		{
 			this.mouth = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 128) != 0)
+		if ((dirtyMask & 128) != 0)
 		{
 			this.beard = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 256) != 0)
+		if ((dirtyMask & 256) != 0)
 		{
 			this.helmet = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 512) != 0)
+		if ((dirtyMask & 512) != 0)
 		{
 			this.glasses = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 1024) != 0)
+		if ((dirtyMask & 1024) != 0)
 		{
 			this.mask = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 2048) != 0)
+		if ((dirtyMask & 2048) != 0)
 		{
 			this.hair = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 4096) != 0)
+		if ((dirtyMask & 4096) != 0)
 		{
 			this.back = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 8192) != 0)
+		if ((dirtyMask & 8192) != 0)
 		{
 			this.legs = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 16384) != 0)
+		if ((dirtyMask & 16384) != 0)
 		{
 			this.armL = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 32768) != 0)
+		if ((dirtyMask & 32768) != 0)
 		{
 			this.armR = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 65536) != 0)
+		if ((dirtyMask & 65536) != 0)
 		{
 			this.torso = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 131072) != 0)
+		if ((dirtyMask & 131072) != 0)
 		{
 			this.pelvis = (int)reader.ReadPackedUInt32();
 		}
