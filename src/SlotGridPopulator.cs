@@ -32,7 +32,7 @@ public class SlotGridPopulator : MonoBehaviour {
 			}
 			if (valid)
 			{
-				CharacterSetupSlotManager c = (CharacterSetupSlotManager)GameObject.Instantiate(prevSlot);
+				CharacterSetupSlotManager c = GameObject.Instantiate(prevSlot);
 				
 				c.transform.SetParent(prevSlot.transform.parent);
 				characterSetupSlots.Add(c);
