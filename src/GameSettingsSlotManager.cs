@@ -29,7 +29,7 @@ public class GameSettingsSlotManager : MonoBehaviour {
 			return;
 		}
 
-		// get info for item0
+		// get info for assignItem
 		itemInfo = itemDatabase.GetByID(assignItem);
 
 		// login assign items. This is used on your inventory panel to
